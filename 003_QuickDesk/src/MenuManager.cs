@@ -1,0 +1,282 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Collections;
+using System.Reflection;
+using System.Resources;
+
+public class TrayIconHost: MarshalByRefObject, IAppLifecycle, ITrayIcon
+{
+	ContextMenu	mMenu = new ContextMenu();
+	NotifyIcon	mNotifyIcon	 = new NotifyIcon();
+	IMenuItem	mSingleItem = null;
+	IMenuGroup[] mMenuDescriptions;
+	
+	bool IAppLifecycle.Initialize()
+	{
+		EventHub.ApplicationExitExceptionOccured += new EventHandler(OnUnhandledApplicationException);
+		return true;
+	}
+	
+	bool IAppLifecycle.Start()
+	{
+		mNotifyIcon.Icon = ResourceLoader.GetEmbeddedIcon(Assembly.GetExecutingAssembly(), "Matrox.ico");
+		mNotifyIcon.Text = StringResources.Strings.GetString("QuickDesk.Icon.Caption");
+		mNotifyIcon.ContextMenu = mMenu;
+		ITrayIcon me = this;
+		me.Visible = (bool)SettingsLocator.GetSettings().GetSetting("QuickDesk.ShowIcon", true);
+		mNotifyIcon.MouseDown += new MouseEventHandler(OnClickNotifyIcon);
+		mNotifyIcon.DoubleClick += new EventHandler(OnDoubleClickIcon);
+
+		return true;
+	}
+
+	void IAppLifecycle.Stop()
+	{
+		mNotifyIcon.Visible = false;
+		EventHub.ApplicationExitExceptionOccured -= new EventHandler(OnUnhandledApplicationException);
+	}
+
+	bool ITrayIcon.Visible 
+	{
+		get
+		{
+			return mNotifyIcon.Visible;
+		}
+
+		// The requested value is always saved, but the icon is shown only while at least one
+		// device is registered. A saved true with no devices keeps it hidden.
+		set
+		{
+			SettingsLocator.GetSettings().SetSetting("QuickDesk.ShowIcon", value);
+			mNotifyIcon.Visible = value == true ? DeviceRegistry.GetDevices().Length > 0 : false;
+		}
+	}
+
+	/// <summary>
+	/// Reapplies the saved setting, which also rechecks the device count.
+	/// </summary>
+	private void OnUnhandledApplicationException(object src, EventArgs args)
+	{
+		// Re-establish visibility
+		ITrayIcon me = this;
+		me.Visible = (bool)SettingsLocator.GetSettings().GetSetting("QuickDesk.ShowIcon", true);
+	}
+
+	private void OnClickNotifyIcon(object src, MouseEventArgs args)
+	{
+		// Recreate the popup menu
+		mMenu.Dispose();
+		mNotifyIcon.ContextMenu = mMenu = new ContextMenu();
+
+		// This build also sets the double-click target, since BuildMenuItems assigns mSingleItem
+		// as it goes.
+		mMenuDescriptions = this.CreatePopupMenu(AssemblyCatalog.FindAllInstances());
+	}
+
+	private void OnDoubleClickIcon(object src, EventArgs args)
+	{
+		if (mSingleItem != null)
+		{
+			mSingleItem.Activate();
+		}
+	}
+
+	// Create a popup menu from the set of available instances
+	private IMenuGroup[] CreatePopupMenu(Assembly[] assemblies) {
+		ArrayList	descriptions = new ArrayList();
+
+		if (assemblies.Length != 0) 
+		{
+			Type[] types = TypeFinder.GetAllTypesOf(assemblies, typeof(IMenuGroup));
+			object[] objects = InstanceFactory.CreateAllInstancesOf(types);
+			IMenuGroup[] ordered = this.OrderFromClassAttributes(objects);
+			string previousFamily = "";
+			string currentFamily = previousFamily;
+
+			// Groups with no items add nothing and leave previousFamily unchanged. A separator
+			// goes only between two shown groups whose families differ. For families A, A,
+			// (empty), B, the menu is A, A, separator, B.
+			foreach (IMenuGroup o in ordered) 
+			{
+				currentFamily = GetFamily(o);
+
+				if (o.Items.Length != 0)
+				{
+					if (previousFamily != "" && currentFamily != previousFamily)
+					{
+						mMenu.MenuItems.Add(new MenuItem("-"));
+					}
+					descriptions.Add(o);
+					
+					mMenu.MenuItems.AddRange(BuildMenuItems(o.Items));
+					previousFamily = currentFamily;
+				}
+			}
+		}
+		return (IMenuGroup[])descriptions.ToArray(typeof(IMenuGroup));
+	}
+
+	public MenuItem [] BuildMenuItems(IMenuItem [] definition)
+	{
+		ArrayList	shadow	= new ArrayList();
+		
+		foreach(IMenuItem root_item in definition)
+		{
+			// Submenus are built first, with the same default-item lookup, so a default item can
+			// sit at any depth.
+			MenuItem [] subItem = BuildMenuItems(root_item.SubItems);
+			MenuItemClickHandler listener = new MenuItemClickHandler(root_item);
+			MenuItem item = new MenuItem(root_item.Name, subItem);
+
+			Attribute[] attributes = Attribute.GetCustomAttributes(root_item.GetType());
+
+			// lookup Default attribute
+			foreach (Attribute attribute in attributes)
+			{
+				DefaultItemAttribute singleItem = attribute as DefaultItemAttribute;
+
+				if (singleItem != null)
+				{
+					// If several items are marked, the last one built wins. The break only leaves
+					// the attribute loop.
+					if	(singleItem.IsDefault())
+					{
+						mSingleItem = root_item;
+						break;
+					}
+				}
+			}
+			
+			item.Click += new EventHandler(listener.OnClick);
+			item.Checked = root_item.Checked;
+			item.Enabled = root_item.Enabled;
+			shadow.Add(item);
+		}
+
+		return (MenuItem []) shadow.ToArray(typeof(MenuItem));
+	}
+	
+	/// <summary>
+	/// This is an insertion sort by Order, ascending. A group without the attribute counts as 0.
+	/// </summary>
+	private IMenuGroup[] OrderFromClassAttributes(object [] items)
+	{
+		ArrayList	ordered	= new ArrayList();
+
+		foreach (IMenuGroup item in items)
+		{
+			Attribute[] attributes = Attribute.GetCustomAttributes(item.GetType());
+			float itemOrder = 0.0f;
+			float existingOrder = 0.0f;
+			int	insertAt = 0;
+
+			foreach (Attribute attribute in attributes)
+			{
+				if (attribute is OrderAttribute)
+				{
+					itemOrder = (attribute as OrderAttribute).Order();
+				}
+			}
+
+			// find where to insert based on order attribute
+			foreach (object	item2 in ordered)
+			{
+				Attribute[] subAttributes = Attribute.GetCustomAttributes(item2.GetType());
+
+				foreach (Attribute subAttribute in subAttributes)
+				{
+					if (subAttribute is OrderAttribute)
+					{
+						existingOrder = (subAttribute as OrderAttribute).Order();
+					}
+				}
+
+				// Using <= puts a new item ahead of existing items with the same order, so ties
+				// come out in reverse order of discovery. For orders 2, 1, 2 (first, second,
+				// third), the result is 1, 2 (third), 2 (first).
+				if (itemOrder <= existingOrder)
+				{
+					break;
+				}
+
+				insertAt++;
+			}
+
+			ordered.Insert(insertAt, item);
+		}
+
+		return (IMenuGroup [])ordered.ToArray(typeof(IMenuGroup));
+	}
+
+	/// <summary>
+	/// Only the first FamilyAttribute found is used. A group without one gets "".
+	/// </summary>
+	private string GetFamily(IMenuGroup item)
+	{
+		Attribute[] attributes = Attribute.GetCustomAttributes(item.GetType());
+			
+		foreach (Attribute attribute in attributes)
+		{
+			if (attribute is FamilyAttribute)
+			{
+				return (attribute as FamilyAttribute).Family();
+			}
+		}
+
+		return "";
+	}
+}
+
+internal class MenuItemClickHandler
+{
+	IMenuItem mCb;
+
+	public MenuItemClickHandler(IMenuItem cb)
+	{
+		mCb = cb;
+	}
+
+	public void OnClick(Object target, EventArgs args)
+	{
+		mCb.Activate();
+	}
+}
+
+internal class StringResources
+{
+	public static ResourceManager Strings =
+		new ResourceManager("Matrox.PowerDesk.QuickDesk.Strings", Assembly.GetExecutingAssembly());
+}
+
+// Quick Desk Menu contributor
+public interface IMenuGroup
+{
+	// Presentation
+	IMenuItem	[] Items	{ get; }		// Contributed menu items
+	string			Caption	{ get; }		// Name for this contribution (shown in settings)
+}
+
+// Interface of entries to the quick desk menus
+public interface IMenuItem
+{
+	// Presentation
+	string	Name			{ get; } // Name of this item
+	string	Description		{ get; } // Description of this item
+	bool	Enabled			{ get; } // Is item enabled ?
+	bool	Checked			{ get; set; } // Is item checked ?
+	Icon	Icon			{ get; } // Icon of the item
+	IMenuItem []	SubItems		{ get; } // submenu of the item
+	
+	void Activate();		// Someone hit the button
+}
+
+// Quick Desk
+public interface ITrayIcon
+{
+	bool Visible 
+	{
+		get;
+		set;
+	}
+}

@@ -1,0 +1,72 @@
+using System;
+using System.Text.RegularExpressions;
+using Matrox.PowerDesk.Devices;
+using System.Collections;
+using System.IO;
+
+public class TvStandardCommandLine : MarshalByRefObject, ICommandLineHandler
+{
+    #region Members
+
+    private void ApplyTVStandards(TVStandard standard)
+    {
+        ArrayList outputs = new ArrayList();
+        foreach (Adapter desktop in Adapters.GetAll())
+        {
+            foreach (DisplayOutput output in desktop.Outputs)
+            {
+                OutputSettings xOutput = OutputSettingsFactory.Create(output);
+                if (output.PowerDeskCompatibleMonitor.Type == MonitorType.TV && xOutput.IsAdjustable(OutputSettingsId.TvStandard))
+                {
+                    if (Array.IndexOf(xOutput.SupportedTVStandards, standard) != -1)
+                    {
+                        xOutput.TVStandard = standard;
+                        outputs.Add(xOutput);
+                    }
+                }
+            }
+        }
+
+        // Nothing is written when no output qualifies.
+        if (outputs.Count > 0)
+        {
+            SettingsApplier.WriteChanges(this, outputs.ToArray());
+        }
+    }
+    #endregion
+
+    #region ICommandLineHandler Members
+
+    void ICommandLineHandler.ParseCommandLine(String[] args)
+    {
+        try
+        {
+            Regex pattern = new Regex(@"/TVStandard[(](?<standard>\w*)[)]", RegexOptions.Compiled | RegexOptions.IgnoreCase);
+            // Each matching argument is applied and written separately, so a later one overrides
+            // an earlier one.
+            foreach (String argument in args)
+            {
+                if (pattern.IsMatch(argument))
+                {
+                    // The name is lowercased so it matches an enum name in any case; an empty name
+                    // from "/TVStandard()" matches none, so nothing is applied.
+                    String standardValue = pattern.Match(argument).Result("${standard}").ToLower();
+                    foreach (TVStandard standard in Enum.GetValues(typeof(TVStandard)))
+                    {
+                        if (standard.ToString().ToLower() == standardValue)
+                        {
+                            ApplyTVStandards(standard);
+                            break;
+                        }
+                    }
+                }
+            }
+        }
+        catch (Exception ex)
+        {
+            // Any failure stops the remaining arguments and is only logged.
+            ErrorLog.Write(ex);
+        }
+    }
+    #endregion
+}

@@ -1,0 +1,263 @@
+using System;
+using System.Drawing;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
+using System.Runtime.Remoting.Lifetime;
+using System.Windows.Forms;
+using System.Text.RegularExpressions;
+using System.Security.Principal;
+
+
+using Matrox.PowerDesk.Features;
+
+/// <summary>
+/// Command-line handler for zoom switches. Being a MarshalByRefObject lets a remoting client call
+/// it across process boundaries.
+/// </summary>
+public class ZoomCommandHandler : MarshalByRefObject, ICommandLineParser
+{
+    #region Construction
+
+    public ZoomCommandHandler() { }
+
+    #endregion
+
+    #region Command line options support
+
+    /// <summary>
+    /// Each argument is tried against the patterns in order and the first match wins, so an
+    /// argument that matches none is skipped. Any exception ends the whole loop, which means the
+    /// arguments after a failing one are not processed.
+    /// </summary>
+    void ICommandLineParser.ParseCommandLine(string[] args)
+    {
+        try
+        {
+            const System.Text.RegularExpressions.RegexOptions regexOptions = (RegexOptions.IgnoreCase | RegexOptions.Compiled);
+            // The \d* groups allow empty values, as in "/EnableZoom(,,,)". Convert.ToInt32 throws
+            // on "" and on values too large for an int, and the catch below swallows the
+            // exception.
+            System.Text.RegularExpressions.Regex reEnableZoomcommandLine = new System.Text.RegularExpressions.Regex(
+				"/EnableZoom[(](?<x>\\d*),(?<y>\\d*),(?<cx>\\d*),(?<cy>\\d*)[)]", regexOptions);
+            // Both parentheses are optional, so "/DisableZoom" and "/DisableZoom()" both match.
+            // The pattern is not anchored, so any argument that contains this text matches too.
+            System.Text.RegularExpressions.Regex reDisableZoomCommandLine = new System.Text.RegularExpressions.Regex(
+				"/DisableZoom[(]?[)]?", regexOptions);
+            System.Text.RegularExpressions.Regex reZoomFilteringCommandLine = new System.Text.RegularExpressions.Regex(
+				"/ZoomFiltering[(](?<FilteringStyle>\\w*)[)]", regexOptions);
+            System.Text.RegularExpressions.Regex reZoomPanningStyleCommandLine = new System.Text.RegularExpressions.Regex(
+				"/ZoomPanningStyle[(](?<PanningStyle>\\w*)[)]", regexOptions);
+
+
+            // Loop through each command line parameter looking for the zoom command line
+            foreach (string arg in args)
+            {
+                if (reEnableZoomcommandLine.IsMatch(arg))
+                {
+                    // Each Result call runs the match again on the same argument, but all four
+                    // calls return groups from one identical match. For example,
+                    // "/EnableZoom(10,20,640,480)" gives x=10, y=20, cx=640, cy=480.
+                    int x = Convert.ToInt32(reEnableZoomcommandLine.Match(arg).Result("${x}"));
+                    int y = Convert.ToInt32(reEnableZoomcommandLine.Match(arg).Result("${y}"));
+                    int cx = Convert.ToInt32(reEnableZoomcommandLine.Match(arg).Result("${cx}"));
+                    int cy = Convert.ToInt32(reEnableZoomcommandLine.Match(arg).Result("${cy}"));
+                    EnableZoom(x, y, cx, cy);
+                }
+                else if (reDisableZoomCommandLine.IsMatch(arg))
+                {
+                    DisableZoom();
+                }
+                else if (reZoomFilteringCommandLine.IsMatch(arg))
+                {
+                    string filteringStyle = reZoomFilteringCommandLine.Match(arg).Result("${FilteringStyle}");
+                    // The regex ignores case, but this comparison is ordinal and case-sensitive.
+                    // The captured text must equal the enum member name exactly, for example
+                    // "BILINEAR", or nothing happens.
+                    if (filteringStyle == ZoomFilteringType.BILINEAR.ToString())
+                        ZoomFiltering(ZoomFilteringType.BILINEAR);
+                    else if (filteringStyle == ZoomFilteringType.NEAREST_NEIGHBOR.ToString())
+                        ZoomFiltering(ZoomFilteringType.NEAREST_NEIGHBOR);
+                }
+                else if (reZoomPanningStyleCommandLine.IsMatch(arg))
+                {
+                    string panningStyle = reZoomPanningStyleCommandLine.Match(arg).Result("${PanningStyle}");
+                    // The comparison is exact and case-sensitive against the enum names. Any other
+                    // value is dropped without a message.
+                    if (panningStyle == ZoomPanningStyle.NONE.ToString())
+                        SetZoomPanningStyle(ZoomPanningStyle.NONE);
+                    else if (panningStyle == ZoomPanningStyle.PAN_AND_SCAN.ToString())
+                        SetZoomPanningStyle(ZoomPanningStyle.PAN_AND_SCAN);
+                    else if (panningStyle == ZoomPanningStyle.SCROLL.ToString())
+                        SetZoomPanningStyle(ZoomPanningStyle.SCROLL);
+                }
+            }
+        }
+        catch
+        {
+            // ignore exceptions, but make sure we don't throw
+        }
+    }
+
+    #endregion
+
+    #region Enable Zoom
+
+    /// <summary>
+    /// Zooms the display that contains point (x, y) onto the rectangle x, y, cx, cy. Returns false
+    /// on every check that fails and on any exception.
+    /// </summary>
+    private bool EnableZoom(int x, int y, int cx, int cy)
+    {
+        try
+        {
+            if (!AdapterChecker.a())
+                return false;
+
+            // The display comes from the rectangle's top-left corner, so a rectangle that spans
+            // two displays zooms only the first one.
+            Display display = PointDisplayLocator.a(new Point(x, y));
+            GraphicsAdapter adapter = display.PowerDeskCompatibleAdapter;
+            Display[] displaysParticipatingInZoomEvent = new Display[] { display };
+
+            // If we don't have at least one adapter to zoom, then our job is done
+            if (!AdapterChecker.a(adapter, displaysParticipatingInZoomEvent))
+                return false;
+
+            ZoomConfiguration zoomer = ZoomConfigFactory.a(display.PowerDeskCompatibleAdapter);
+            if (zoomer == null)
+                return false;
+
+            // You can zoom only if your zoomer is adjustable. If we're here, then we've completed
+            // our job
+            if (!zoomer.SourceAttributes.IsAdjustable(ZoomSourceAttribute.SOURCE_RECT))
+                return false;
+
+            System.Drawing.Rectangle rc = new System.Drawing.Rectangle(x, y, cx, cy);
+            // Rectangle.IsEmpty is true only when x, y, width and height are all zero, so
+            // "/EnableZoom(0,0,0,0)" does nothing. A zero width with a non-zero origin still goes
+            // through.
+            if (!rc.IsEmpty)
+            {
+                // The source rectangle is set before the zoomer is activated, so activation starts
+                // with the new region.
+                zoomer.SourceAttributes.SourceRect = rc;
+                if (!zoomer.Active)
+                {
+                    zoomer.Active = true;
+                }
+
+                return ConfigApplier.a(zoomer);
+            }
+        }
+        catch
+        {
+            // ignore errors
+            return false;
+        }
+        return false;
+    }
+
+    #endregion // Enable Zoom
+
+    #region Disable Zoom
+
+    /// <summary>
+    /// Turns off only the first active zoomer it finds. Any other adapters that are zooming stay
+    /// active.
+    /// </summary>
+    private bool DisableZoom()
+    {
+        try
+        {
+            ZoomConfiguration zoomerToDisable = null;
+            foreach (GraphicsAdapter adapter in AdapterCollection.a())
+            {
+                // Disable the first participating adapter whose zoomer is active.
+                if (AdapterChecker.a(adapter))
+                {
+                    zoomerToDisable = ZoomConfigFactory.a(adapter);
+                    if (zoomerToDisable != null && zoomerToDisable.Active)
+                    {
+                        zoomerToDisable.Active = false;
+                        return ConfigApplier.a(zoomerToDisable);
+                    }
+                }
+            }
+        }
+        catch
+        {
+            // ignore errors
+            return false;
+        }
+        return false;
+    }
+    #endregion
+
+    #region ZoomFiltering
+
+    /// <summary>
+    /// Changes only the first participating adapter whose filtering type can be adjusted, then
+    /// stops.
+    /// </summary>
+    private bool ZoomFiltering(ZoomFilteringType type)
+    {
+        try
+        {
+            ZoomConfiguration zoomerToChange = null;
+            foreach (GraphicsAdapter adapter in AdapterCollection.a())
+            {
+                if (AdapterChecker.a(adapter))
+                {
+                    zoomerToChange = ZoomConfigFactory.a(adapter);
+                    if (zoomerToChange != null && zoomerToChange.DestinationAttributes.IsAdjustable(ZoomDestinationAttribute.FILTERING_TYPE))
+                    {
+                        zoomerToChange.DestinationAttributes.FilteringType = type;
+                        return ConfigApplier.a(zoomerToChange);
+                    }
+                }
+            }
+        }
+        catch
+        {
+            // ignore errors
+            return false;
+        }
+        return false;
+    }
+    #endregion // ZoomFiltering
+
+    #region ZoomPanningStyle
+
+    /// <summary>
+    /// Changes only the first participating adapter whose panning style can be adjusted, then
+    /// stops.
+    /// </summary>
+    private bool SetZoomPanningStyle(ZoomPanningStyle type)
+    {
+        try
+        {
+            ZoomConfiguration zoomerToChange = null;
+            foreach (GraphicsAdapter adapter in AdapterCollection.a())
+            {
+                if (AdapterChecker.a(adapter))
+                {
+                    zoomerToChange = ZoomConfigFactory.a(adapter);
+                    if (zoomerToChange != null && zoomerToChange.SourceAttributes.IsAdjustable(ZoomSourceAttribute.PANNING_STYLE))
+                    {
+                        zoomerToChange.SourceAttributes.PanningStyle = type;
+                        return ConfigApplier.a(zoomerToChange);
+                    }
+                }
+            }
+        }
+        catch
+        {
+            // ignore errors
+            return false;
+        }
+        return false;
+    }
+    #endregion // ZoomPanningStyle
+
+}

@@ -10,6 +10,7 @@ namespace Matrox.PowerDesk {
   using System.Threading;
   using System.Windows.Forms;
   using Microsoft.Win32;
+  using Matrox.PowerDesk.Plugins;
 
 
   //**************************************************************************
@@ -63,7 +64,7 @@ namespace Matrox.PowerDesk {
             ParseCommandLine(args);
           }
           catch(Exception e) {
-            ErrorHelper.Log(e);
+            Log.WriteException(e);
             MessageBox.Show(
               EntryPoint.Resources.GetString("Message.Text.Error"),
               EntryPoint.Resources.GetString("Message.Caption.Error"),
@@ -102,8 +103,8 @@ namespace Matrox.PowerDesk {
 
             if (powerDeskFound) {
               PreLoadExtensions();
-              Assembly[] assemblies = TextReadModuleLoader.Load();
-              IProductExtension[] extensions = InitializeExtensions(assemblies);
+              Assembly[] assemblies = PowerDeskPlugins.Plugins;
+              IStartable[] extensions = InitializeExtensions(assemblies);
               extensions = StartExtensions(extensions);
 
               // Handle any command line arguments.
@@ -117,7 +118,7 @@ namespace Matrox.PowerDesk {
                 Application.Run();
               }
               catch(Exception e) {
-                ErrorHelper.Log(e);
+                Log.WriteException(e);
                 MessageBox.Show(
                   EntryPoint.Resources.GetString("Message.Text.Error"),
                   EntryPoint.Resources.GetString("Message.Caption.Error"),
@@ -131,7 +132,7 @@ namespace Matrox.PowerDesk {
             }
           }
           catch(Exception e) {
-            ErrorHelper.Log(e);
+            Log.WriteException(e);
             MessageBox.Show(
               EntryPoint.Resources.GetString("Message.Text.Error"),
               EntryPoint.Resources.GetString("Message.Caption.Error"),
@@ -145,7 +146,7 @@ namespace Matrox.PowerDesk {
         }
       }
       catch(Exception e) {
-        ErrorHelper.Log(e);
+        Log.WriteException(e);
         MessageBox.Show(
           EntryPoint.Resources.GetString("Message.Text.Error"),
           EntryPoint.Resources.GetString("Message.Caption.Error"),
@@ -164,8 +165,8 @@ namespace Matrox.PowerDesk {
     /// in the loaded modules.
     /// </summary>
     private static void ParseCommandLine(string[] args) {
-      Type[] types = TypeLoader.FindTypes(TextReadModuleLoader.Load(), typeof(ICommandLineHandler));
-      object[] instances = TypeUtility.Instantiate(types);
+      Type[] types = PluginFinder.GetTypesByInterface(PowerDeskPlugins.Plugins, typeof(ICommandLineHandler));
+      object[] instances = PluginInstances.GetPlugins(types);
       foreach(object instance in instances) {
         ICommandLineHandler handler = instance as ICommandLineHandler;
         if(handler != null) {
@@ -173,7 +174,7 @@ namespace Matrox.PowerDesk {
             handler.ParseCommandLine(args);
           }
           catch(Exception e) {
-            ErrorHelper.Log(e);
+            Log.WriteException(e);
           }
         }
       }
@@ -181,8 +182,8 @@ namespace Matrox.PowerDesk {
 
     //************************************************************************
     private static void PreLoadExtensions() {
-      Type[] types = TypeLoader.FindTypes(TextReadModuleLoader.Load(), typeof(IPreLoad));
-      object[] instances = TypeUtility.Instantiate(types);
+      Type[] types = PluginFinder.GetTypesByInterface(PowerDeskPlugins.Plugins, typeof(IPreLoad));
+      object[] instances = PluginInstances.GetPlugins(types);
       foreach(object instance in instances) {
         IPreLoad preLoad = instance as IPreLoad;
         if(preLoad != null) {
@@ -190,56 +191,56 @@ namespace Matrox.PowerDesk {
             preLoad.Run();
           }
           catch(Exception e) {
-            ErrorHelper.Log(e);
+            Log.WriteException(e);
           }
         }
       }
     }
 
     //************************************************************************
-    private static IProductExtension[] InitializeExtensions(Assembly[] assemblies) {
+    private static IStartable[] InitializeExtensions(Assembly[] assemblies) {
       ArrayList extensions = new ArrayList();
       if(assemblies.Length > 0) {
-        Type[] types = TypeLoader.FindTypes(assemblies, typeof(IProductExtension));
-        object[] instances = TypeUtility.Instantiate(types);
-        foreach(IProductExtension extension in instances) {
+        Type[] types = PluginFinder.GetTypesByInterface(assemblies, typeof(IStartable));
+        object[] instances = PluginInstances.GetPlugins(types);
+        foreach(IStartable extension in instances) {
           try {
             if(extension.Initialize()) {
               extensions.Add(extension);
             }
           }
           catch(Exception e) {
-            ErrorHelper.Log(e);
+            Log.WriteException(e);
           }
         }
       }
-      return (IProductExtension[])extensions.ToArray(typeof(IProductExtension));
+      return (IStartable[])extensions.ToArray(typeof(IStartable));
     }
 
     //************************************************************************
-    private static IProductExtension[] StartExtensions(IProductExtension[] extensions) {
+    private static IStartable[] StartExtensions(IStartable[] extensions) {
       ArrayList readers = new ArrayList();
-      foreach(IProductExtension extension in extensions) {
+      foreach(IStartable extension in extensions) {
         try {
           if(extension.Start()) {
             readers.Add(extension);
           }
         }
         catch(Exception e) {
-          ErrorHelper.Log(e);
+          Log.WriteException(e);
         }
       }
-      return (IProductExtension[])readers.ToArray(typeof(IProductExtension));
+      return (IStartable[])readers.ToArray(typeof(IStartable));
     }
 
     //************************************************************************
-    private static void StopExtensions(IProductExtension[] extensions) {
-      foreach(IProductExtension extension in extensions) {
+    private static void StopExtensions(IStartable[] extensions) {
+      foreach(IStartable extension in extensions) {
         try {
           extension.Stop();
         }
         catch(Exception e) {
-          ErrorHelper.Log(e);
+          Log.WriteException(e);
         }
       }
     }

@@ -16,7 +16,7 @@ namespace Matrox.PowerDesk.Hotkeys {
     /// Provides an implementation of the PowerDesk IHotkeysManager interface.
     /// </summary>
     [Family("Hotkeys"), Order(1.5f)]
-    public class Hotkeys : MarshalByRefObject, IStartable, IHotkeysManager, IHotkeysAssigner {
+    public class Hotkeys : MarshalByRefObject, IStartable, IHotkeysManager, IHotkeysAssigner, IQuickDeskPlugIn {
         #region Constructor
         public Hotkeys() {
         }
@@ -185,6 +185,25 @@ namespace Matrox.PowerDesk.Hotkeys {
 
         #endregion
         
+        #region IQuickDeskPlugIn Members
+
+        /// <summary>
+        /// One tray menu item, which opens the hotkeys dialog on the started plug-ins.
+        /// </summary>
+        public IQuickDeskItem[] Items {
+            get { return new IQuickDeskItem[] { new HotkeysQuickDeskItem(this) }; }
+        }
+
+        public string Caption {
+            get { return StringManager.GetString("QuickDesk.Caption"); }
+        }
+
+        internal IHotkeysPlugIn[] FoundPlugins {
+            get { return mFoundPlugins; }
+        }
+
+        #endregion
+
         #region IHotkeysAssigner Members
 
         public void SetItemHotkey(HotkeyInfo hotkey, IHotkeysItem item) {
@@ -269,7 +288,7 @@ namespace Matrox.PowerDesk.Hotkeys {
             return (IHotkeysPlugIn)mItemPlugin[item];
         }
 
-        private IHotkeysItem[] GetItems(IHotkeysPlugIn plugin) {
+        internal IHotkeysItem[] GetItems(IHotkeysPlugIn plugin) {
             return (IHotkeysItem[])mPluginItems[plugin];
         }
 

@@ -1,0 +1,97 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Matrox.PowerDesk;
+using Matrox.PowerDesk.QuickDesk;
+using Xunit;
+
+public class TrayTests
+{
+    private static object Call(object target, string method, params object[] args)
+    {
+        return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+    }
+
+    private static string[] MenuTexts(QuickDeskPlugin tray)
+    {
+        ContextMenu menu = (ContextMenu)typeof(QuickDeskPlugin).GetField("mContextMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tray);
+        return menu.MenuItems.Cast<MenuItem>().Select(m => m.Text).ToArray();
+    }
+
+    [Fact]
+    public void TrayIconShowsAndItsMenuListsTheHotkeysItem()
+    {
+        QuickDeskPlugin tray = new QuickDeskPlugin();
+        IStartable startable = tray;
+        Assert.True(startable.Initialize());
+        Assert.True(startable.Start());
+        Assert.True(((IQuickDeskIcon)tray).Visible);
+        Call(tray, "MouseDownHandler", null, null);
+        Assert.Contains("Hotkeys...", MenuTexts(tray));
+        startable.Stop();
+        Assert.False(((IQuickDeskIcon)tray).Visible);
+    }
+
+    [Fact]
+    public void MenuIsOrderedWithSeparatorsBetweenFamiliesAndDoubleClickActivatesTheDefault()
+    {
+        QuickDeskPlugin tray = new QuickDeskPlugin();
+        Call(tray, "AddPluginsToQuickDeskMenu", new object[] { new[] { typeof(TrayTests).Assembly } });
+        Assert.Equal(new[] { "first", "-", "second", "-", "third", "fourth" }, MenuTexts(tray));
+        TestItem.Activated = null;
+        Call(tray, "MouseDoubleClickHandler", null, EventArgs.Empty);
+        Assert.Equal("second", TestItem.Activated);
+    }
+
+    internal class TestItem : IQuickDeskItem
+    {
+        public static string Activated;
+        private string mName;
+        public TestItem(string name) { mName = name; }
+        public string Name { get { return mName; } }
+        public string Description { get { return mName; } }
+        public bool Enabled { get { return true; } }
+        public bool Checked { get { return false; } set { } }
+        public Icon Icon { get { return null; } }
+        public IQuickDeskItem[] SubItems { get { return new IQuickDeskItem[0]; } }
+        public void Activate() { Activated = mName; }
+    }
+
+    [DefaultItem(true)]
+    internal class DefaultTestItem : TestItem
+    {
+        public DefaultTestItem(string name) : base(name) { }
+    }
+
+    internal abstract class TestPlugin : IQuickDeskPlugIn
+    {
+        public abstract IQuickDeskItem[] Items { get; }
+        public string Caption { get { return ""; } }
+    }
+
+    [Family("B"), Order(3)]
+    internal class ThirdPlugin : TestPlugin
+    {
+        public override IQuickDeskItem[] Items { get { return new IQuickDeskItem[] { new TestItem("third"), new TestItem("fourth") }; } }
+    }
+
+    [Family("A"), Order(2)]
+    internal class SecondPlugin : TestPlugin
+    {
+        public override IQuickDeskItem[] Items { get { return new IQuickDeskItem[] { new DefaultTestItem("second") }; } }
+    }
+
+    [Family("C"), Order(2.5f)]
+    internal class EmptyPlugin : TestPlugin
+    {
+        public override IQuickDeskItem[] Items { get { return new IQuickDeskItem[0]; } }
+    }
+
+    [Family("B"), Order(1)]
+    internal class FirstPlugin : TestPlugin
+    {
+        public override IQuickDeskItem[] Items { get { return new IQuickDeskItem[] { new TestItem("first") }; } }
+    }
+}

@@ -55,7 +55,7 @@ namespace Matrox.PowerDesk.Win32Wrapper
         }
     }
 
-    public class Win32Windows
+    public partial class Win32Windows
     {
         private static Hashtable mStyles = new Hashtable();
 
@@ -79,6 +79,40 @@ namespace Matrox.PowerDesk.Win32Wrapper
                 mStyles[hWnd + "/" + index] = value;
                 return previous;
             }
+        }
+    }
+}
+
+namespace Matrox.PowerDesk.Win32Wrapper
+{
+    public partial class Win32Windows
+    {
+        /// <summary>
+        /// The desktop window: the handle Graphics.FromHwnd takes for the whole screen.
+        /// </summary>
+        public static IntPtr GetDesktopWindow()
+        {
+            return IntPtr.Zero;
+        }
+    }
+
+    public class Win32Gdi
+    {
+        public enum TernaryRasterOperations
+        {
+            SRCCOPY = 0x00CC0020
+        }
+
+        /// <summary>
+        /// Copies the screen area at the source position into the destination, a real screen copy.
+        /// </summary>
+        public static bool BitBlt(IntPtr hdcDest, int xDest, int yDest, int width, int height, IntPtr hdcSrc, int xSrc, int ySrc, TernaryRasterOperations rop)
+        {
+            using (Graphics graphics = Graphics.FromHdc(hdcDest))
+            {
+                graphics.CopyFromScreen(xSrc, ySrc, xDest, yDest, new Size(width, height));
+            }
+            return true;
         }
     }
 }

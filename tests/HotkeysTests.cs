@@ -17,6 +17,8 @@ using Xunit;
 
 public class HotkeysTests
 {
+    static HotkeysTests() { Ui.Init(); }
+
     /// <summary>
     /// A hotkeys manager started as the program starts it, its window on a thread with a message loop.
     /// </summary>
@@ -58,113 +60,128 @@ public class HotkeysTests
     [Fact]
     public void HotkeyIdActivatesTheZoomFactorItemThroughItsCycle()
     {
-        IHotkeysItem zoom = Item("PixelTouch", "ZoomFactor");
-        IPixelTouch pixelTouch = PixelTouchUnderCursor();
-        pixelTouch.Active = false;
-        Hotkeys manager = StartManager();
-        try
+        Ui.OnUiThread(() =>
         {
-            manager.SetItemHotkey(Hotkey(3, Keys.Z), zoom);
-            manager.ProcessHotkey(zoom.GetHashCode());
-            Assert.True(pixelTouch.Active);
-            Assert.Equal(PixelTouchZoomFactor.Medium, pixelTouch.CurrentZoom);
-            manager.ProcessHotkey(zoom.GetHashCode());
-            Assert.Equal(PixelTouchZoomFactor.High, pixelTouch.CurrentZoom);
-            manager.ProcessHotkey(zoom.GetHashCode());
-            Assert.False(pixelTouch.Active);
-        }
-        finally
-        {
-            manager.DeleteAllHotkeys();
-            StopManager(manager);
-        }
+            IHotkeysItem zoom = Item("PixelTouch", "ZoomFactor");
+            IPixelTouch pixelTouch = PixelTouchUnderCursor();
+            pixelTouch.Active = false;
+            Hotkeys manager = StartManager();
+            try
+            {
+                manager.SetItemHotkey(Hotkey(3, Keys.Z), zoom);
+                manager.ProcessHotkey(zoom.GetHashCode());
+                Assert.True(pixelTouch.Active);
+                Assert.Equal(PixelTouchZoomFactor.Medium, pixelTouch.CurrentZoom);
+                manager.ProcessHotkey(zoom.GetHashCode());
+                Assert.Equal(PixelTouchZoomFactor.High, pixelTouch.CurrentZoom);
+                manager.ProcessHotkey(zoom.GetHashCode());
+                Assert.False(pixelTouch.Active);
+            }
+            finally
+            {
+                manager.DeleteAllHotkeys();
+                StopManager(manager);
+            }
+        });
     }
 
     [Fact]
     public void PanningStyleItemCyclesOnlyWhileActive()
     {
-        IHotkeysItem panning = Item("PixelTouch", "PanningStyle");
-        IPixelTouch pixelTouch = PixelTouchUnderCursor();
-        pixelTouch.PanningStyle = PixelTouchPanningStyle.Absolute;
-        pixelTouch.Active = false;
-        panning.Activate();
-        Assert.Equal(PixelTouchPanningStyle.Absolute, pixelTouch.PanningStyle);
-        pixelTouch.Active = true;
-        panning.Activate();
-        Assert.Equal(PixelTouchPanningStyle.Normal, pixelTouch.PanningStyle);
-        panning.Activate();
-        Assert.Equal(PixelTouchPanningStyle.Smooth, pixelTouch.PanningStyle);
-        panning.Activate();
-        Assert.Equal(PixelTouchPanningStyle.Absolute, pixelTouch.PanningStyle);
-        pixelTouch.Active = false;
+        Ui.OnUiThread(() =>
+        {
+            IHotkeysItem panning = Item("PixelTouch", "PanningStyle");
+            IPixelTouch pixelTouch = PixelTouchUnderCursor();
+            pixelTouch.PanningStyle = PixelTouchPanningStyle.Absolute;
+            pixelTouch.Active = false;
+            panning.Activate();
+            Assert.Equal(PixelTouchPanningStyle.Absolute, pixelTouch.PanningStyle);
+            pixelTouch.Active = true;
+            panning.Activate();
+            Assert.Equal(PixelTouchPanningStyle.Normal, pixelTouch.PanningStyle);
+            panning.Activate();
+            Assert.Equal(PixelTouchPanningStyle.Smooth, pixelTouch.PanningStyle);
+            panning.Activate();
+            Assert.Equal(PixelTouchPanningStyle.Absolute, pixelTouch.PanningStyle);
+            pixelTouch.Active = false;
+        });
     }
 
     [Fact]
     public void SavedHotkeyIsRestoredAtStart()
     {
-        IHotkeysItem panning = Item("PixelTouch", "PanningStyle");
-        MemoryStream stream = new MemoryStream();
-        new BinaryFormatter().Serialize(stream, Hotkey(4, Keys.F7));
-        UserSettings.GetSettingsEditor().SetSetting("HotkeyItem.PixelTouch.PixelTouch.PanningStyle", stream.ToArray());
-        Hotkeys manager = StartManager();
-        try
+        Ui.OnUiThread(() =>
         {
-            HotkeyInfo restored;
-            Assert.True(manager.GetItemHotkey(panning, out restored));
-            Assert.Equal(Hotkey(4, Keys.F7), restored);
-        }
-        finally
-        {
-            manager.DeleteAllHotkeys();
-            StopManager(manager);
-        }
+            IHotkeysItem panning = Item("PixelTouch", "PanningStyle");
+            MemoryStream stream = new MemoryStream();
+            new BinaryFormatter().Serialize(stream, Hotkey(4, Keys.F7));
+            UserSettings.GetSettingsEditor().SetSetting("HotkeyItem.PixelTouch.PixelTouch.PanningStyle", stream.ToArray());
+            Hotkeys manager = StartManager();
+            try
+            {
+                HotkeyInfo restored;
+                Assert.True(manager.GetItemHotkey(panning, out restored));
+                Assert.Equal(Hotkey(4, Keys.F7), restored);
+            }
+            finally
+            {
+                manager.DeleteAllHotkeys();
+                StopManager(manager);
+            }
+        });
     }
 
     [Fact]
     public void AllZeroHotkeyOnlyUnregisters()
     {
-        IHotkeysItem zoom = Item("PixelTouch", "ZoomFactor");
-        Hotkeys manager = StartManager();
-        try
+        Ui.OnUiThread(() =>
         {
-            manager.SetItemHotkey(Hotkey(3, Keys.Q), zoom);
-            manager.SetItemHotkey(new HotkeyInfo(), zoom);
-            HotkeyInfo kept;
-            Assert.True(manager.GetItemHotkey(zoom, out kept));
-            Assert.Equal(Hotkey(3, Keys.Q), kept);
-            Assert.NotNull(UserSettings.GetSettingsEditor().GetSetting("HotkeyItem.PixelTouch.PixelTouch.ZoomFactor"));
-            // The combination is free again for any window.
-            Assert.True(Win32System.RegisterHotKey(new IntPtr(-1), 1, 3, (uint)Keys.Q));
-            Win32System.UnregisterHotKey(new IntPtr(-1), 1);
-        }
-        finally
-        {
-            UserSettings.GetSettingsEditor().DeleteSettings("HotkeyItem.");
-            StopManager(manager);
-        }
+            IHotkeysItem zoom = Item("PixelTouch", "ZoomFactor");
+            Hotkeys manager = StartManager();
+            try
+            {
+                manager.SetItemHotkey(Hotkey(3, Keys.Q), zoom);
+                manager.SetItemHotkey(new HotkeyInfo(), zoom);
+                HotkeyInfo kept;
+                Assert.True(manager.GetItemHotkey(zoom, out kept));
+                Assert.Equal(Hotkey(3, Keys.Q), kept);
+                Assert.NotNull(UserSettings.GetSettingsEditor().GetSetting("HotkeyItem.PixelTouch.PixelTouch.ZoomFactor"));
+                // The combination is free again for any window.
+                Assert.True(Win32System.RegisterHotKey(new IntPtr(-1), 1, 3, (uint)Keys.Q));
+                Win32System.UnregisterHotKey(new IntPtr(-1), 1);
+            }
+            finally
+            {
+                UserSettings.GetSettingsEditor().DeleteSettings("HotkeyItem.");
+                StopManager(manager);
+            }
+        });
     }
 
     [Fact]
     public void DeleteAllHotkeysKeepsEverythingWhenAnUnregisterFails()
     {
-        IHotkeysItem zoom = Item("PixelTouch", "ZoomFactor");
-        Hotkeys manager = StartManager();
-        try
+        Ui.OnUiThread(() =>
         {
-            manager.SetItemHotkey(Hotkey(3, Keys.W), zoom);
-            Assert.True(manager.Suspend());
-            manager.DeleteAllHotkeys();
-            HotkeyInfo kept;
-            Assert.True(manager.GetItemHotkey(zoom, out kept));
-            Assert.NotNull(UserSettings.GetSettingsEditor().GetSetting("HotkeyItem.PixelTouch.PixelTouch.ZoomFactor"));
-            Assert.True(manager.Resume());
-            manager.DeleteAllHotkeys();
-            Assert.False(manager.GetItemHotkey(zoom, out kept));
-            Assert.Null(UserSettings.GetSettingsEditor().GetSetting("HotkeyItem.PixelTouch.PixelTouch.ZoomFactor"));
-        }
-        finally
-        {
-            StopManager(manager);
-        }
+            IHotkeysItem zoom = Item("PixelTouch", "ZoomFactor");
+            Hotkeys manager = StartManager();
+            try
+            {
+                manager.SetItemHotkey(Hotkey(3, Keys.W), zoom);
+                Assert.True(manager.Suspend());
+                manager.DeleteAllHotkeys();
+                HotkeyInfo kept;
+                Assert.True(manager.GetItemHotkey(zoom, out kept));
+                Assert.NotNull(UserSettings.GetSettingsEditor().GetSetting("HotkeyItem.PixelTouch.PixelTouch.ZoomFactor"));
+                Assert.True(manager.Resume());
+                manager.DeleteAllHotkeys();
+                Assert.False(manager.GetItemHotkey(zoom, out kept));
+                Assert.Null(UserSettings.GetSettingsEditor().GetSetting("HotkeyItem.PixelTouch.PixelTouch.ZoomFactor"));
+            }
+            finally
+            {
+                StopManager(manager);
+            }
+        });
     }
 }

@@ -9,6 +9,8 @@ using Xunit;
 
 public class TrayTests
 {
+    static TrayTests() { Ui.Init(); }
+
     private static object Call(object target, string method, params object[] args)
     {
         return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
@@ -23,6 +25,11 @@ public class TrayTests
     [Fact]
     public void TrayIconShowsAndItsMenuListsTheHotkeysItem()
     {
+        Ui.OnUiThread(TrayIconShowsAndItsMenuListsTheHotkeysItemOnUiThread);
+    }
+
+    private void TrayIconShowsAndItsMenuListsTheHotkeysItemOnUiThread()
+    {
         QuickDeskPlugin tray = new QuickDeskPlugin();
         IStartable startable = tray;
         Assert.True(startable.Initialize());
@@ -36,6 +43,11 @@ public class TrayTests
 
     [Fact]
     public void MenuIsOrderedWithSeparatorsBetweenFamiliesAndDoubleClickActivatesTheDefault()
+    {
+        Ui.OnUiThread(MenuIsOrderedOnUiThread);
+    }
+
+    private void MenuIsOrderedOnUiThread()
     {
         QuickDeskPlugin tray = new QuickDeskPlugin();
         Call(tray, "AddPluginsToQuickDeskMenu", new object[] { new[] { typeof(TrayTests).Assembly } });

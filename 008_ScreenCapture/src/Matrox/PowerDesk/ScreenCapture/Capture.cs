@@ -153,8 +153,9 @@ namespace Matrox.PowerDesk.ScreenCapture
 
 			public void  ToClip()
 			{
-				// Passing true keeps the picture on the clipboard after this process exits.
-				Clipboard.SetDataObject(mImage,true);
+				// Passing true keeps the picture on the clipboard after this process exits. The
+				// picture is offered in the Bitmap format by name, which Mono's clipboard needs.
+				Clipboard.SetDataObject(new DataObject(DataFormats.Bitmap,mImage),true);
 			}
 		}
 

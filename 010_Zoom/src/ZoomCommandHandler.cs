@@ -9,13 +9,15 @@ using System.Text.RegularExpressions;
 using System.Security.Principal;
 
 
+using Matrox.PowerDesk;
+using Matrox.PowerDesk.Devices;
 using Matrox.PowerDesk.Features;
 
 /// <summary>
 /// Command-line handler for zoom switches. Being a MarshalByRefObject lets a remoting client call
 /// it across process boundaries.
 /// </summary>
-public class ZoomCommandHandler : MarshalByRefObject, ICommandLineParser
+public class ZoomCommandHandler : MarshalByRefObject, ICommandLineHandler
 {
     #region Construction
 
@@ -30,7 +32,7 @@ public class ZoomCommandHandler : MarshalByRefObject, ICommandLineParser
     /// argument that matches none is skipped. Any exception ends the whole loop, which means the
     /// arguments after a failing one are not processed.
     /// </summary>
-    void ICommandLineParser.ParseCommandLine(string[] args)
+    void ICommandLineHandler.ParseCommandLine(string[] args)
     {
         try
         {
@@ -73,23 +75,23 @@ public class ZoomCommandHandler : MarshalByRefObject, ICommandLineParser
                     string filteringStyle = reZoomFilteringCommandLine.Match(arg).Result("${FilteringStyle}");
                     // The regex ignores case, but this comparison is ordinal and case-sensitive.
                     // The captured text must equal the enum member name exactly, for example
-                    // "BILINEAR", or nothing happens.
-                    if (filteringStyle == ZoomFilteringType.BILINEAR.ToString())
-                        ZoomFiltering(ZoomFilteringType.BILINEAR);
-                    else if (filteringStyle == ZoomFilteringType.NEAREST_NEIGHBOR.ToString())
-                        ZoomFiltering(ZoomFilteringType.NEAREST_NEIGHBOR);
+                    // "AnyBilinearHalt", or nothing happens.
+                    if (filteringStyle == ZoomFilteringType.AnyBilinearHalt.ToString())
+                        ZoomFiltering(ZoomFilteringType.AnyBilinearHalt);
+                    else if (filteringStyle == ZoomFilteringType.ExactBilinearHalt.ToString())
+                        ZoomFiltering(ZoomFilteringType.ExactBilinearHalt);
                 }
                 else if (reZoomPanningStyleCommandLine.IsMatch(arg))
                 {
                     string panningStyle = reZoomPanningStyleCommandLine.Match(arg).Result("${PanningStyle}");
                     // The comparison is exact and case-sensitive against the enum names. Any other
                     // value is dropped without a message.
-                    if (panningStyle == ZoomPanningStyle.NONE.ToString())
-                        SetZoomPanningStyle(ZoomPanningStyle.NONE);
-                    else if (panningStyle == ZoomPanningStyle.PAN_AND_SCAN.ToString())
-                        SetZoomPanningStyle(ZoomPanningStyle.PAN_AND_SCAN);
-                    else if (panningStyle == ZoomPanningStyle.SCROLL.ToString())
-                        SetZoomPanningStyle(ZoomPanningStyle.SCROLL);
+                    if (panningStyle == ZoomPanningStyle.Instant.ToString())
+                        SetZoomPanningStyle(ZoomPanningStyle.Instant);
+                    else if (panningStyle == ZoomPanningStyle.Auto.ToString())
+                        SetZoomPanningStyle(ZoomPanningStyle.Auto);
+                    else if (panningStyle == ZoomPanningStyle.Manual.ToString())
+                        SetZoomPanningStyle(ZoomPanningStyle.Manual);
                 }
             }
         }
@@ -111,26 +113,26 @@ public class ZoomCommandHandler : MarshalByRefObject, ICommandLineParser
     {
         try
         {
-            if (!AdapterChecker.a())
+            if (!Zoom.IsSupported())
                 return false;
 
             // The display comes from the rectangle's top-left corner, so a rectangle that spans
             // two displays zooms only the first one.
-            Display display = PointDisplayLocator.a(new Point(x, y));
-            GraphicsAdapter adapter = display.PowerDeskCompatibleAdapter;
-            Display[] displaysParticipatingInZoomEvent = new Display[] { display };
+            IAttachedOutput display = AttachedOutput.FromPoint(new Point(x, y));
+            IPowerDeskCompatibleAdapter adapter = display.PowerDeskCompatibleAdapter;
+            IAttachedOutput[] displaysParticipatingInZoomEvent = new IAttachedOutput[] { display };
 
             // If we don't have at least one adapter to zoom, then our job is done
-            if (!AdapterChecker.a(adapter, displaysParticipatingInZoomEvent))
+            if (!Zoom.IsSourceCombinationValid(adapter, displaysParticipatingInZoomEvent))
                 return false;
 
-            ZoomConfiguration zoomer = ZoomConfigFactory.a(display.PowerDeskCompatibleAdapter);
+            IZoomDualHead zoomer = ZoomDualHeadSingleton.GetInstance(display.PowerDeskCompatibleAdapter);
             if (zoomer == null)
                 return false;
 
             // You can zoom only if your zoomer is adjustable. If we're here, then we've completed
             // our job
-            if (!zoomer.SourceAttributes.IsAdjustable(ZoomSourceAttribute.SOURCE_RECT))
+            if (!zoomer.SourceAttributes.IsAdjustable(ZoomSourceAttribute.Rectangle))
                 return false;
 
             System.Drawing.Rectangle rc = new System.Drawing.Rectangle(x, y, cx, cy);
@@ -147,7 +149,7 @@ public class ZoomCommandHandler : MarshalByRefObject, ICommandLineParser
                     zoomer.Active = true;
                 }
 
-                return ConfigApplier.a(zoomer);
+                return Applier.Apply(zoomer);
             }
         }
         catch
@@ -170,17 +172,17 @@ public class ZoomCommandHandler : MarshalByRefObject, ICommandLineParser
     {
         try
         {
-            ZoomConfiguration zoomerToDisable = null;
-            foreach (GraphicsAdapter adapter in AdapterCollection.a())
+            IZoomDualHead zoomerToDisable = null;
+            foreach (IPowerDeskCompatibleAdapter adapter in PowerDeskCompatibleAdapter.All)
             {
                 // Disable the first participating adapter whose zoomer is active.
-                if (AdapterChecker.a(adapter))
+                if (Zoom.IsSupported(adapter))
                 {
-                    zoomerToDisable = ZoomConfigFactory.a(adapter);
+                    zoomerToDisable = ZoomDualHeadSingleton.GetInstance(adapter);
                     if (zoomerToDisable != null && zoomerToDisable.Active)
                     {
                         zoomerToDisable.Active = false;
-                        return ConfigApplier.a(zoomerToDisable);
+                        return Applier.Apply(zoomerToDisable);
                     }
                 }
             }
@@ -204,16 +206,16 @@ public class ZoomCommandHandler : MarshalByRefObject, ICommandLineParser
     {
         try
         {
-            ZoomConfiguration zoomerToChange = null;
-            foreach (GraphicsAdapter adapter in AdapterCollection.a())
+            IZoomDualHead zoomerToChange = null;
+            foreach (IPowerDeskCompatibleAdapter adapter in PowerDeskCompatibleAdapter.All)
             {
-                if (AdapterChecker.a(adapter))
+                if (Zoom.IsSupported(adapter))
                 {
-                    zoomerToChange = ZoomConfigFactory.a(adapter);
-                    if (zoomerToChange != null && zoomerToChange.DestinationAttributes.IsAdjustable(ZoomDestinationAttribute.FILTERING_TYPE))
+                    zoomerToChange = ZoomDualHeadSingleton.GetInstance(adapter);
+                    if (zoomerToChange != null && zoomerToChange.DestinationAttributes.IsAdjustable(ZoomDestinationAttribute.FilteringType))
                     {
                         zoomerToChange.DestinationAttributes.FilteringType = type;
-                        return ConfigApplier.a(zoomerToChange);
+                        return Applier.Apply(zoomerToChange);
                     }
                 }
             }
@@ -237,16 +239,16 @@ public class ZoomCommandHandler : MarshalByRefObject, ICommandLineParser
     {
         try
         {
-            ZoomConfiguration zoomerToChange = null;
-            foreach (GraphicsAdapter adapter in AdapterCollection.a())
+            IZoomDualHead zoomerToChange = null;
+            foreach (IPowerDeskCompatibleAdapter adapter in PowerDeskCompatibleAdapter.All)
             {
-                if (AdapterChecker.a(adapter))
+                if (Zoom.IsSupported(adapter))
                 {
-                    zoomerToChange = ZoomConfigFactory.a(adapter);
-                    if (zoomerToChange != null && zoomerToChange.SourceAttributes.IsAdjustable(ZoomSourceAttribute.PANNING_STYLE))
+                    zoomerToChange = ZoomDualHeadSingleton.GetInstance(adapter);
+                    if (zoomerToChange != null && zoomerToChange.SourceAttributes.IsAdjustable(ZoomSourceAttribute.PanningStyle))
                     {
                         zoomerToChange.SourceAttributes.PanningStyle = type;
-                        return ConfigApplier.a(zoomerToChange);
+                        return Applier.Apply(zoomerToChange);
                     }
                 }
             }

@@ -16,12 +16,20 @@ namespace Matrox.PowerDesk.Features
         }
 
         /// <summary>
-        /// Applies the settings without asking; true when they were applied.
+        /// Applies the settings without asking; false when the card refuses one of them.
         /// </summary>
         public static bool Apply(params object[] settings)
         {
             foreach (object setting in settings)
+            {
+                ToggleTarget target = setting as ToggleTarget;
+                if (target != null && !target.Apply())
+                {
+                    Trace.WriteLine("Stand-in driver: refused " + setting);
+                    return false;
+                }
                 Trace.WriteLine("Stand-in driver: applied " + setting);
+            }
             return true;
         }
     }

@@ -1,6 +1,10 @@
 	using System;
 	using System.Resources;
 	using System.Windows.Forms;
+	using Matrox.PowerDesk;
+	using Matrox.PowerDesk.Devices;
+	using Matrox.PowerDesk.Features;
+	using Matrox.PowerDesk.Hotkeys;
 
     /// <summary>
     /// Hotkeys item for this plugin. Toggles DVDMax.
@@ -65,18 +69,18 @@
                     m_showingErrorMessage = false;
                     return;
                 }
-                ScreenObject hkContext = ScreenLocator.GetCurrentContext(Cursor.Position);
+                IAttachedOutput hkContext = AttachedOutput.FromPoint(Cursor.Position);
                 
                 // The context is wrapped in a one-element array because this IsSupported overload
                 // takes the set of displays to check.
-                ScreenObject[] supportingDisplays = new ScreenObject[1]{hkContext};
-                if (AdapterSupport.IsSupported(((IAdapterHost)hkContext).PowerDeskCompatibleAdapter, supportingDisplays )) {
-                    dvdMaxState = ToggleTargetFactory.GetDVDMaxState(((IAdapterHost)hkContext).PowerDeskCompatibleAdapter);
+                IAttachedOutput[] supportingDisplays = new IAttachedOutput[1]{hkContext};
+                if (AdapterSupport.IsSupported(hkContext.PowerDeskCompatibleAdapter, supportingDisplays )) {
+                    dvdMaxState = ToggleTargetFactory.GetDVDMaxState(hkContext.PowerDeskCompatibleAdapter);
                }
                // If we couldn't find one based on the hotkeyContext.  Then look for one based on the current Adapter selection
                if (dvdMaxState == null) {
-                    DisplayAdapter supportingAdapter = null;
-                    foreach (DisplayAdapter adapter in AdapterRegistry.GetAdapters()) {
+                    IPowerDeskCompatibleAdapter supportingAdapter = null;
+                    foreach (IPowerDeskCompatibleAdapter adapter in PowerDeskCompatibleAdapter.All) {
                         if (AdapterSupport.IsSupported(adapter)) {
                             if (supportingAdapter == null) {
                                 supportingAdapter = adapter;
@@ -94,7 +98,7 @@
                    }
                }
             } catch (Exception e) {
-                ErrorLogger.Trace(e);
+                Log.WriteException(e);
             }
             
             // Reached both when no adapter qualifies and when the lookup threw.
@@ -114,15 +118,15 @@
             
             // Change the state of the dvdMaxState object.
             try {
-                // The toggled value is persisted right away. If Serialize throws, the in-memory
+                // The toggled value is applied right away. If applying throws, the in-memory
                 // Active value is already flipped.
                 dvdMaxState.Active = !dvdMaxState.Active;
-                ToggleService.Serialize(dvdMaxState);
+                Applier.PromptAndApply(dvdMaxState);
             } catch (ToggleFailedException plugInException) {
-                ErrorLogger.Trace(plugInException);
+                Log.WriteException(plugInException);
                 return;  
             } catch (Exception e) {
-                ErrorLogger.Trace(e);
+                Log.WriteException(e);
                 m_showingErrorMessage = true;
                 
                 string message = StringResources.Resources.GetString("Message.Text.FeatureApply");
@@ -197,16 +201,16 @@
                 
                 // Adapter selection here matches the state item: first the pointer's screen, then
                 // the single supporting adapter.
-                ScreenObject hkContext = ScreenLocator.GetCurrentContext(Cursor.Position);
-                ScreenObject[] supportingDisplays = new ScreenObject[1]{hkContext};
-                if (AdapterSupport.IsSupported(((IAdapterHost)hkContext).PowerDeskCompatibleAdapter, supportingDisplays)) {
-                    dvdMaxState = ToggleTargetFactory.GetDVDMaxState(((IAdapterHost)hkContext).PowerDeskCompatibleAdapter);
+                IAttachedOutput hkContext = AttachedOutput.FromPoint(Cursor.Position);
+                IAttachedOutput[] supportingDisplays = new IAttachedOutput[1]{hkContext};
+                if (AdapterSupport.IsSupported(hkContext.PowerDeskCompatibleAdapter, supportingDisplays)) {
+                    dvdMaxState = ToggleTargetFactory.GetDVDMaxState(hkContext.PowerDeskCompatibleAdapter);
                }
                
                // If we couldn't find one based on the hotkeyContext.  Then look for one based on the current Adapter selection
                if (dvdMaxState == null) {
-                    DisplayAdapter supportingAdapter = null;
-                    foreach (DisplayAdapter adapter in AdapterRegistry.GetAdapters()) {
+                    IPowerDeskCompatibleAdapter supportingAdapter = null;
+                    foreach (IPowerDeskCompatibleAdapter adapter in PowerDeskCompatibleAdapter.All) {
                         if (AdapterSupport.IsSupported(adapter)) {
                             if (supportingAdapter == null) {
                                 supportingAdapter = adapter;
@@ -222,7 +226,7 @@
                    }
                }
             } catch (Exception e) {
-                ErrorLogger.Trace(e);
+                Log.WriteException(e);
             }
 
             // Reached both when no adapter qualifies and when the lookup threw.
@@ -247,7 +251,7 @@
                 dvdMaxState.DestinationAttributes.ToggleStream = true;
                 // A false result is treated as lack of support and shows the feature-support
                 // warning, not the apply-failed error.
-                if (!ToggleService.TrySerialize(dvdMaxState)) {
+                if (!Applier.Apply(dvdMaxState)) {
                     m_showingErrorMessage = true;
                     
                     string message = StringResources.Resources.GetString("Message.Text.FeatureSupport");
@@ -259,10 +263,10 @@
                     m_showingErrorMessage = false;
                 }
             } catch (ToggleFailedException plugInException) {
-                ErrorLogger.Trace(plugInException);
+                Log.WriteException(plugInException);
                 return;        
             } catch (Exception e) {
-                ErrorLogger.Trace(e);
+                Log.WriteException(e);
                 m_showingErrorMessage = true;
                 
                 string message = StringResources.Resources.GetString("Message.Text.FeatureApply");

@@ -1,5 +1,6 @@
 // Stand-in for the graphics card driver's device layer: one card of the supported family, one
-// display, one attached output per System.Windows.Forms.Screen. Not the real driver.
+// display, one attached output per System.Windows.Forms.Screen and a TV output that clones the
+// primary screen. Not the real driver.
 using System;
 using System.Collections;
 using System.Diagnostics;
@@ -32,6 +33,25 @@ namespace Matrox.PowerDesk.Devices
         Rectangle Area { get; }
         Rectangle WorkArea { get; }
         IPowerDeskCompatibleAdapter PowerDeskCompatibleAdapter { get; }
+        PowerDeskCompatibleMonitor PowerDeskCompatibleMonitor { get; }
+    }
+
+    public enum MonitorType
+    {
+        Monitor,
+        TV
+    }
+
+    public class PowerDeskCompatibleMonitor
+    {
+        private MonitorType mType;
+
+        internal PowerDeskCompatibleMonitor(MonitorType type)
+        {
+            mType = type;
+        }
+
+        public MonitorType Type { get { return mType; } }
     }
 
     public class PowerDeskCompatibleAdapter : IPowerDeskCompatibleAdapter
@@ -55,7 +75,9 @@ namespace Matrox.PowerDesk.Devices
                         PowerDeskCompatibleDisplay display = new PowerDeskCompatibleDisplay(adapter, "\\\\.\\DISPLAY1");
                         ArrayList outputs = new ArrayList();
                         foreach (Screen screen in Screen.AllScreens)
-                            outputs.Add(new AttachedOutput(adapter, screen.Bounds, screen.WorkingArea));
+                            outputs.Add(new AttachedOutput(adapter, screen.Bounds, screen.WorkingArea, MonitorType.Monitor));
+                        // A TV output that clones the primary screen.
+                        outputs.Add(new AttachedOutput(adapter, Screen.PrimaryScreen.Bounds, Screen.PrimaryScreen.WorkingArea, MonitorType.TV));
                         adapter.mOutputs = (IAttachedOutput[])outputs.ToArray(typeof(IAttachedOutput));
                         display.mOutputs = adapter.mOutputs;
                         adapter.mDisplays = new IPowerDeskCompatibleDisplay[] { display };
@@ -103,12 +125,14 @@ namespace Matrox.PowerDesk.Devices
         private IPowerDeskCompatibleAdapter mAdapter;
         private Rectangle mArea;
         private Rectangle mWorkArea;
+        private PowerDeskCompatibleMonitor mMonitor;
 
-        internal AttachedOutput(IPowerDeskCompatibleAdapter adapter, Rectangle area, Rectangle workArea)
+        internal AttachedOutput(IPowerDeskCompatibleAdapter adapter, Rectangle area, Rectangle workArea, MonitorType monitor)
         {
             mAdapter = adapter;
             mArea = area;
             mWorkArea = workArea;
+            mMonitor = new PowerDeskCompatibleMonitor(monitor);
         }
 
         /// <summary>
@@ -134,6 +158,7 @@ namespace Matrox.PowerDesk.Devices
         public Rectangle Area { get { return mArea; } }
         public Rectangle WorkArea { get { return mWorkArea; } }
         public IPowerDeskCompatibleAdapter PowerDeskCompatibleAdapter { get { return mAdapter; } }
+        public PowerDeskCompatibleMonitor PowerDeskCompatibleMonitor { get { return mMonitor; } }
     }
 }
 

@@ -1,6 +1,8 @@
 using System;
 using System.Text.RegularExpressions;
+using Matrox.PowerDesk;
 using Matrox.PowerDesk.Devices;
+using Matrox.PowerDesk.Features;
 using System.Collections;
 using System.IO;
 
@@ -11,9 +13,9 @@ public class TvStandardCommandLine : MarshalByRefObject, ICommandLineHandler
     private void ApplyTVStandards(TVStandard standard)
     {
         ArrayList outputs = new ArrayList();
-        foreach (Adapter desktop in Adapters.GetAll())
+        foreach (IPowerDeskCompatibleAdapter desktop in PowerDeskCompatibleAdapter.All)
         {
-            foreach (DisplayOutput output in desktop.Outputs)
+            foreach (IAttachedOutput output in desktop.AttachedOutputs)
             {
                 OutputSettings xOutput = OutputSettingsFactory.Create(output);
                 if (output.PowerDeskCompatibleMonitor.Type == MonitorType.TV && xOutput.IsAdjustable(OutputSettingsId.TvStandard))
@@ -30,7 +32,7 @@ public class TvStandardCommandLine : MarshalByRefObject, ICommandLineHandler
         // Nothing is written when no output qualifies.
         if (outputs.Count > 0)
         {
-            SettingsApplier.WriteChanges(this, outputs.ToArray());
+            Applier.Apply(outputs.ToArray());
         }
     }
     #endregion
@@ -65,7 +67,7 @@ public class TvStandardCommandLine : MarshalByRefObject, ICommandLineHandler
         catch (Exception ex)
         {
             // Any failure stops the remaining arguments and is only logged.
-            ErrorLog.Write(ex);
+            Log.WriteException(ex);
         }
     }
     #endregion

@@ -23,6 +23,32 @@ public class CoreTests
         return Process.Start(info);
     }
 
+    /// <summary>
+    /// Runs the program with the arguments for a few seconds and returns its log.
+    /// </summary>
+    internal static string RunProgram(string arguments)
+    {
+        string log = Path.Combine(Bin, "PDeskNet.Log");
+        File.Delete(log);
+        Process program = StartProgram(arguments);
+        Thread.Sleep(5000);
+        program.Kill();
+        return File.ReadAllText(log);
+    }
+
+    /// <summary>
+    /// Hands the arguments to one module's command-line handler, as the start does.
+    /// </summary>
+    internal static void ParseCommandLine(string handlerName, params string[] args)
+    {
+        Type[] types = PluginFinder.GetTypesByInterface(PowerDeskPlugins.Plugins, typeof(ICommandLineHandler));
+        foreach (ICommandLineHandler handler in PluginInstances.GetPlugins(types))
+        {
+            if (handler.GetType().Name == handlerName)
+                handler.ParseCommandLine(args);
+        }
+    }
+
     [Fact]
     public void ProgramStartsWritesItsLogAndKeepsRunning()
     {

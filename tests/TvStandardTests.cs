@@ -20,19 +20,13 @@ public class TvStandardTests
 
     private static void ParseCommandLine(params string[] args)
     {
-        Type[] types = PluginFinder.GetTypesByInterface(PowerDeskPlugins.Plugins, typeof(ICommandLineHandler));
-        PluginInstances.GetPlugins(types).Cast<ICommandLineHandler>().Single(h => h.GetType().Name == "TvStandardCommandLine").ParseCommandLine(args);
+        CoreTests.ParseCommandLine("TvStandardCommandLine", args);
     }
 
     [Fact]
     public void ProgramStartedWithTheSwitchSetsTheTvStandard()
     {
-        string log = Path.Combine(CoreTests.Bin, "PDeskNet.Log");
-        File.Delete(log);
-        System.Diagnostics.Process program = CoreTests.StartProgram("/TVStandard(secam)");
-        Thread.Sleep(5000);
-        program.Kill();
-        Assert.Contains("applied TV output settings: TVStandard=SECAM", File.ReadAllText(log));
+        Assert.Contains("applied TV output settings: TVStandard=SECAM", CoreTests.RunProgram("/TVStandard(secam)"));
     }
 
     [Fact]

@@ -19,24 +19,15 @@ public class ZoomTests
         get { return ZoomDualHeadSingleton.GetInstance(PowerDeskCompatibleAdapter.All[0]); }
     }
 
-    /// <summary>
-    /// Hands the arguments to the zoom module's command-line handler, as the start does.
-    /// </summary>
     private static void ParseCommandLine(params string[] args)
     {
-        Type[] types = PluginFinder.GetTypesByInterface(PowerDeskPlugins.Plugins, typeof(ICommandLineHandler));
-        PluginInstances.GetPlugins(types).Cast<ICommandLineHandler>().Single(h => h.GetType().Name == "ZoomCommandHandler").ParseCommandLine(args);
+        CoreTests.ParseCommandLine("ZoomCommandHandler", args);
     }
 
     [Fact]
     public void ProgramStartedWithZoomSwitchesAppliesThem()
     {
-        string log = Path.Combine(CoreTests.Bin, "PDeskNet.Log");
-        File.Delete(log);
-        System.Diagnostics.Process program = CoreTests.StartProgram("/EnableZoom(10,20,640,480) /ZoomPanningStyle(Manual)");
-        Thread.Sleep(5000);
-        program.Kill();
-        string text = File.ReadAllText(log);
+        string text = CoreTests.RunProgram("/EnableZoom(10,20,640,480) /ZoomPanningStyle(Manual)");
         Assert.Contains("applied zoom: Active=True, SourceRect={X=10,Y=20,Width=640,Height=480}", text);
         Assert.Contains("PanningStyle=Manual", text);
     }

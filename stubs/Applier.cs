@@ -30,6 +30,7 @@ namespace Matrox.PowerDesk.Features
                 }
                 Trace.WriteLine("Stand-in driver: applied " + setting);
             }
+            DesktopSingleton.RaiseChanges();
             return true;
         }
     }

@@ -94,7 +94,7 @@ public class CaptureTests
     /// </summary>
     private static string ClipboardTargets()
     {
-        ProcessStartInfo info = new ProcessStartInfo("xclip", "-selection clipboard -o -t TARGETS");
+        ProcessStartInfo info = new ProcessStartInfo("timeout", "10 xclip -selection clipboard -o -t TARGETS");
         info.UseShellExecute = false;
         info.RedirectStandardOutput = true;
         Process xclip = Process.Start(info);

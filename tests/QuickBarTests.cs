@@ -1,0 +1,98 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Matrox.PowerDesk;
+using Matrox.PowerDesk.Desktop.UI;
+using Matrox.PowerDesk.Devices;
+using Matrox.PowerDesk.Plugins;
+using Matrox.PowerDesk.QuickBar;
+using Matrox.PowerDesk.Settings;
+using Xunit;
+
+public class QuickBarTests
+{
+    static QuickBarTests() { Ui.Init(); }
+
+    private static void Call(object target, string method)
+    {
+        target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { null, EventArgs.Empty });
+    }
+
+    [Fact]
+    public void LauncherShowsABarInACornerWhileADesktopIsNotOnTopAndItsButtonBringsItBack()
+    {
+        Type[] types = PluginFinder.GetTypesByInterface(PowerDeskPlugins.Plugins, typeof(IStartable));
+        IStartable launcher = PluginInstances.GetPlugins(types).Cast<IStartable>().Single(p => p.GetType().Name == "QuickBarLauncher");
+        launcher.Initialize();
+        launcher.Start();
+        try
+        {
+            UserSettings.GetSettingsEditor().SetSetting("Matrox.QuickBar.Show", false);
+            CoreTests.ParseCommandLine("ZoomCommandHandler", "/EnableZoom(100,100,640,480)");
+            Thread.Sleep(500);
+            Assert.Empty(Application.OpenForms.OfType<FormQuickBar>());
+            CoreTests.ParseCommandLine("ZoomCommandHandler", "/DisableZoom");
+
+            UserSettings.GetSettingsEditor().DeleteSetting("Matrox.QuickBar.Show");
+            CoreTests.ParseCommandLine("ZoomCommandHandler", "/EnableZoom(100,100,640,480)");
+            FormQuickBar bar = Ui.WaitForForm<FormQuickBar>(f => true);
+            Assert.Equal(Screen.PrimaryScreen.WorkingArea.Location, bar.Location);
+
+            bar.Invoke(new MethodInvoker(() => Call(bar, "ImageLinkShowDesktop_Click")));
+            Assert.False(ZoomTestsState.Zoomer.Active);
+            Assert.True(bar.IsDisposed);
+        }
+        finally
+        {
+            launcher.Stop();
+        }
+    }
+
+    [Fact]
+    public void BarSnapsToTheNearestCornerOfADesktopOnTop()
+    {
+        Ui.OnUiThread(() =>
+        {
+            ZoomTestsState.Zoomer.Active = false;
+            Rectangle workArea = Screen.PrimaryScreen.WorkingArea;
+            using (FormQuickBar bar = new FormQuickBar(PowerDeskCompatibleDisplay.All[0]))
+            {
+                bar.Show();
+                bar.Location = new Point(workArea.Right - bar.Width - 20, workArea.Bottom - bar.Height - 30);
+                MethodInfo update = typeof(FormQuickBar).GetMethod("UpdatePosition", BindingFlags.Instance | BindingFlags.NonPublic);
+                update.Invoke(bar, null);
+                Assert.Equal(new Point(workArea.Right - bar.Width, workArea.Bottom - bar.Height), bar.Location);
+                bar.Location = new Point(workArea.Right - bar.Width - 20, workArea.Top + 30);
+                update.Invoke(bar, null);
+                Assert.Equal(new Point(workArea.Right - bar.Width, workArea.Top), bar.Location);
+            }
+        });
+    }
+
+    [Fact]
+    public void RectangleDistanceIsTheGapBetweenThemAndZeroWhenTheyMeet()
+    {
+        Assert.Equal(0, DistanceAlgos.RectToRectDistance(new Rectangle(0, 0, 10, 10), new Rectangle(5, 5, 10, 10)));
+        Assert.Equal(0, DistanceAlgos.RectToRectDistance(new Rectangle(0, 0, 10, 10), new Rectangle(10, 0, 10, 10)));
+        Assert.Equal(5, DistanceAlgos.RectToRectDistance(new Rectangle(0, 0, 10, 10), new Rectangle(13, 14, 10, 10)));
+    }
+
+    [Fact]
+    public void PointDistanceIsZeroInsideAndTheShortestWayOutside()
+    {
+        Assert.Equal(0, DistanceAlgos.RectToPointDistance(new Rectangle(0, 0, 10, 10), new Point(3, 7)));
+        Assert.Equal(5, DistanceAlgos.RectToPointDistance(new Rectangle(0, 0, 10, 10), new Point(-3, -4)));
+        Assert.Equal(2, DistanceAlgos.RectToPointDistance(new Rectangle(0, 0, 10, 10), new Point(5, 12)));
+    }
+}
+
+internal static class ZoomTestsState
+{
+    internal static Matrox.PowerDesk.Features.IZoomDualHead Zoomer
+    {
+        get { return Matrox.PowerDesk.Features.ZoomDualHeadSingleton.GetInstance(PowerDeskCompatibleAdapter.All[0]); }
+    }
+}

@@ -42,7 +42,7 @@ public class QuickBarTests
             Assert.Equal(Screen.PrimaryScreen.WorkingArea.Location, bar.Location);
 
             bar.Invoke(new MethodInvoker(() => Call(bar, "ImageLinkShowDesktop_Click")));
-            Assert.False(ZoomTestsState.Zoomer.Active);
+            Assert.False(ZoomTests.Zoomer.Active);
             Assert.True(bar.IsDisposed);
         }
         finally
@@ -56,7 +56,7 @@ public class QuickBarTests
     {
         Ui.OnUiThread(() =>
         {
-            ZoomTestsState.Zoomer.Active = false;
+            ZoomTests.Zoomer.Active = false;
             Rectangle workArea = Screen.PrimaryScreen.WorkingArea;
             using (FormQuickBar bar = new FormQuickBar(PowerDeskCompatibleDisplay.All[0]))
             {
@@ -86,13 +86,5 @@ public class QuickBarTests
         Assert.Equal(0, DistanceAlgos.RectToPointDistance(new Rectangle(0, 0, 10, 10), new Point(3, 7)));
         Assert.Equal(5, DistanceAlgos.RectToPointDistance(new Rectangle(0, 0, 10, 10), new Point(-3, -4)));
         Assert.Equal(2, DistanceAlgos.RectToPointDistance(new Rectangle(0, 0, 10, 10), new Point(5, 12)));
-    }
-}
-
-internal static class ZoomTestsState
-{
-    internal static Matrox.PowerDesk.Features.IZoomDualHead Zoomer
-    {
-        get { return Matrox.PowerDesk.Features.ZoomDualHeadSingleton.GetInstance(PowerDeskCompatibleAdapter.All[0]); }
     }
 }

@@ -14,7 +14,7 @@ public class ZoomTests
 {
     static ZoomTests() { Ui.Init(); }
 
-    private static IZoomDualHead Zoomer
+    internal static IZoomDualHead Zoomer
     {
         get { return ZoomDualHeadSingleton.GetInstance(PowerDeskCompatibleAdapter.All[0]); }
     }

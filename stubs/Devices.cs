@@ -19,6 +19,7 @@ namespace Matrox.PowerDesk.Devices
     {
         IAttachedOutput[] AttachedOutputs { get; }
         IPowerDeskCompatibleDisplay[] PowerDeskCompatibleDisplays { get; }
+        IPowerDeskCompatibleDisplay SafeDisplay { get; }
     }
 
     public interface IPowerDeskCompatibleDisplay
@@ -90,6 +91,11 @@ namespace Matrox.PowerDesk.Devices
 
         public IAttachedOutput[] AttachedOutputs { get { return (IAttachedOutput[])mOutputs.Clone(); } }
         public IPowerDeskCompatibleDisplay[] PowerDeskCompatibleDisplays { get { return (IPowerDeskCompatibleDisplay[])mDisplays.Clone(); } }
+
+        /// <summary>
+        /// The display that always exists: the card's first.
+        /// </summary>
+        public IPowerDeskCompatibleDisplay SafeDisplay { get { return mDisplays[0]; } }
     }
 
     public class PowerDeskCompatibleDisplay : IPowerDeskCompatibleDisplay

@@ -53,6 +53,15 @@ namespace Matrox.PowerDesk.Win32Wrapper
         {
             return mLastError;
         }
+
+        /// <summary>
+        /// Only traces that a restart was asked for.
+        /// </summary>
+        public static bool ExitWindows()
+        {
+            Trace.WriteLine("Stand-in Windows API: a restart of the session was asked for");
+            return true;
+        }
     }
 
     public partial class Win32Windows

@@ -91,6 +91,10 @@ namespace SolleNix
 			// See if the nearest color is a color that the graphics card can render.
 
 			Color nearestColor = args.Graphics.GetNearestColor(BackColor);
+			// Mono's GDI+ finds no nearest color and gives transparent black; the back color is
+			// then used as it is.
+			if (nearestColor.A == 0)
+				nearestColor = BackColor;
 			// If the device cannot show BackColor exactly, it fills with the nearest color and
 			// skips the watermark entirely.
 			if (nearestColor != BackColor)

@@ -587,7 +587,7 @@ namespace Matrox.PowerDesk.UI
 		public PanelAppHints()
 		{
 			InitializeComponent();
-			mDefaultImage = Matrox.ResourceManagement.MtxResourceReader.ReadImage( Assembly.GetExecutingAssembly(), @"AppHints.png");
+			mDefaultImage = Matrox.ResourceManagement.SolvitraResourceReader.ReadImage( Assembly.GetExecutingAssembly(), @"AppHints.png");
 			// This is captured once per panel instance and is the baseline for the reboot prompt
 			// in ImageLinkOk_Click.
 			mInitialEnableState = IsHookRegistered();

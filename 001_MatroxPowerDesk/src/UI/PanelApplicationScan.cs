@@ -15,7 +15,7 @@ namespace Matrox.PowerDesk.UI
 	using Matrox.PowerDesk.Escapes;
 	using Matrox.PowerDesk.Settings;
 	using Matrox.PowerDesk.AppHints;
-	using StringManager = Matrox.PowerDesk.AppHints.StaticManagers.StringManager;
+	using static Matrox.PowerDesk.AppHints.StaticManagers;
 	using ThreadState = System.Threading.ThreadState;
 
 	public partial class PanelApplicationScan : SolleNix.PanelWatermark, Matrox.PowerDesk.UI.ControlSubPanel
@@ -289,7 +289,7 @@ namespace Matrox.PowerDesk.UI
 
 			Panel panel = null;
 			
-			if(appSettings.ApplicationType == AppType.Application)
+			if(appSettings.ApplicationType == ApplicationType.Cad)
 			{
 				panel = PanelApplications;
 			}
@@ -515,7 +515,7 @@ namespace Matrox.PowerDesk.UI
 			foreach(string name in mPresetsDB.GetApplicationsName())
 			{
 				appSettings = mPresetsDB.GetApplication(name);
-				if(appSettings.ApplicationType == AppType.Application)
+				if(appSettings.ApplicationType == ApplicationType.Cad)
 				{
 					if(!appNames.Contains(appSettings.ApplicationName))
 					{

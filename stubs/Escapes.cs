@@ -75,8 +75,13 @@ namespace Matrox.PowerDesk.Escapes
         {
         }
 
+        // The card's own global hints until some are set: gigacolor off, antialiasing off,
+        // texture filtering and page flipping left to the application, HUD off.
+        private static readonly int[] mFactoryHints = new int[] { 2, 1, 1, 1, 2 };
+
         /// <summary>
-        /// Reads the hints set for the application; all zero (the driver's default) when none.
+        /// Reads the hints set for the application ("" for the global ones); all zero when an
+        /// application has none.
         /// </summary>
         public void GetHints(string appName)
         {
@@ -84,7 +89,9 @@ namespace Matrox.PowerDesk.Escapes
             lock (mHints)
             {
                 int[] modes = (int[])mHints[Key(appName)];
-                Modes = (modes == null) ? new int[5] : modes;
+                if (modes == null)
+                    modes = (appName == "") ? mFactoryHints : new int[5];
+                Modes = modes;
             }
         }
     }

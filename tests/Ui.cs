@@ -48,7 +48,7 @@ internal static class Ui
                 return form;
             Thread.Sleep(50);
         }
-        throw new TimeoutException("No " + typeof(T).Name + " was shown");
+        throw new TimeoutException("No " + typeof(T).Name + " was shown; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.Text)));
     }
 
     /// <summary>
@@ -100,5 +100,28 @@ internal static class SaveDialog
             dialog.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
             dialog.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
         }));
+    }
+}
+
+internal static class Dialogs
+{
+    /// <summary>
+    /// Presses the button of the shown dialog that has the caption.
+    /// </summary>
+    internal static void Answer(string caption, string button)
+    {
+        Form dialog = Ui.WaitForForm<Form>(f => f.Text == caption);
+        dialog.Invoke(new MethodInvoker(() => FindButton(dialog, button).PerformClick()));
+    }
+
+    private static Button FindButton(Control parent, string text)
+    {
+        foreach (Control child in parent.Controls)
+        {
+            Button button = child as Button ?? FindButton(child, text);
+            if (button != null && button.Text.Replace("&", "") == text)
+                return button;
+        }
+        return null;
     }
 }

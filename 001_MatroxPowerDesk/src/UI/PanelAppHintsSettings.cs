@@ -460,8 +460,8 @@ namespace Matrox.PowerDesk.UI {
                 DeleteAppHints deleteEscape = new DeleteAppHints(mAdapter.SafeDisplay.Name);
 
                 foreach (string appName in mustBeDeleted) {
+                    deleteEscape.Delete(mDB.GetApplication(appName).PathName);
                     mDB.DeleteApplication(appName);
-                    deleteEscape.Delete(appName);
                 }
 
                 // Now, we create a new settings...

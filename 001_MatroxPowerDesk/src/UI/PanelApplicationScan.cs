@@ -669,8 +669,8 @@ namespace Matrox.PowerDesk.UI
 			DeleteAppHints deleteApp = new DeleteAppHints(mAdapter.SafeDisplay.Name);
 			foreach(string name in overwritten)
 			{
+				deleteApp.Delete(mAppHintsDB.GetApplication(name).PathName);
 				mAppHintsDB.DeleteApplication(name);
-				deleteApp.Delete(name);
 			}
 			
 			string validName = appName;

@@ -25,32 +25,12 @@ public class AppHintsTests
 
     private static string Display { get { return PowerDeskCompatibleAdapter.All[0].SafeDisplay.Name; } }
 
-    private static object Get(object target, string field)
-    {
-        return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-    }
-
-    private static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-    }
-
-    private static object Call(object target, string method, params object[] args)
-    {
-        return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
-    }
-
-    private static void Click(object target, string handler)
-    {
-        Call(target, handler, null, EventArgs.Empty);
-    }
-
     /// <summary>
     /// Runs a click that shows a modal box on the UI thread and answers the box.
     /// </summary>
     private static void ClickAndAnswer(object target, string handler, string caption, string button)
     {
-        Thread click = Ui.RunOnUiThread(() => Click(target, handler));
+        Thread click = Ui.RunOnUiThread(() => Private.Click(target, handler));
         Dialogs.Answer(caption, button);
         Assert.True(click.Join(10000));
     }
@@ -118,12 +98,12 @@ public class AppHintsTests
         new SetAppHints(Display) { AppName = "/apps/alpha.exe", GigacolorMode = 1 }.Apply();
         FormControlPanel form = ShowControlPanel();
         PanelAppHints panel = (PanelAppHints)form.FindSubPanel(typeof(PanelAppHints));
-        Panel list = (Panel)Get(panel, "PanelApplication");
+        Panel list = (Panel)Private.Get(panel, "PanelApplication");
         Assert.Equal(new[] { "", "Alpha", "Zeta" }, list.Controls.Cast<Control>().Select(c => (string)c.Tag).ToArray());
 
         Ui.OnUiThread(() =>
         {
-            ((CheckBox)Get(panel, "CheckBoxAllowAppHints")).Checked = true;
+            ((CheckBox)Private.Get(panel, "CheckBoxAllowAppHints")).Checked = true;
             ((CheckBox)list.Controls[1].Controls[0]).Checked = false;
         });
         ClickAndAnswer(panel, "ImageLinkOk_Click", "Restart needed", "Cancel");
@@ -141,7 +121,7 @@ public class AppHintsTests
         new SetAppHints(Display) { AppName = "/apps/alpha.exe", GigacolorMode = 1 }.Apply();
         FormControlPanel form = ShowControlPanel();
         PanelAppHints panel = (PanelAppHints)form.FindSubPanel(typeof(PanelAppHints));
-        Ui.OnUiThread(() => Call(panel, "Application_Click", new Label { Tag = "Alpha" }, EventArgs.Empty));
+        Ui.OnUiThread(() => Private.Call(panel, "Application_Click", new Label { Tag = "Alpha" }, EventArgs.Empty));
 
         ClickAndAnswer(panel, "ImageLinkDelete_Click", "Delete application hints", "No");
         Assert.NotNull(AppHintsDB.FromReader(UserSettings.GetSettingsEditor()).GetApplication("Alpha"));
@@ -157,12 +137,12 @@ public class AppHintsTests
         SaveHints("Zeta", "/apps/zeta.exe", true);
         string program = Path.GetTempFileName();
         FormControlPanel form = ShowControlPanel();
-        Ui.OnUiThread(() => Click(form.FindSubPanel(typeof(PanelAppHints)), "ImageLinkAdd_Click"));
+        Ui.OnUiThread(() => Private.Click(form.FindSubPanel(typeof(PanelAppHints)), "ImageLinkAdd_Click"));
         PanelAppHintsSettings settings = (PanelAppHintsSettings)form.FindSubPanel(typeof(PanelAppHintsSettings));
         Action<string, string> type = (name, path) => Ui.OnUiThread(() =>
         {
-            ((TextBox)Get(settings, "TextBoxHintName")).Text = name;
-            ((TextBox)Get(settings, "TextBoxAppPath")).Text = path;
+            ((TextBox)Private.Get(settings, "TextBoxHintName")).Text = name;
+            ((TextBox)Private.Get(settings, "TextBoxAppPath")).Text = path;
         });
 
         type("", program);
@@ -173,7 +153,7 @@ public class AppHintsTests
         ClickAndAnswer(settings, "ImageLinkOk_Click", "Application has hints", "No");
         // The default entry's path is empty, so an empty path first asks to replace it.
         type("Beta", "");
-        Thread click = Ui.RunOnUiThread(() => Click(settings, "ImageLinkOk_Click"));
+        Thread click = Ui.RunOnUiThread(() => Private.Click(settings, "ImageLinkOk_Click"));
         Dialogs.Answer("Application has hints", "Yes");
         Dialogs.Answer("Program file missing", "OK");
         Assert.True(click.Join(10000));
@@ -182,7 +162,7 @@ public class AppHintsTests
         Assert.Null(AppHintsDB.FromReader(UserSettings.GetSettingsEditor()).GetApplication("Beta"));
 
         type("Beta", program);
-        Ui.OnUiThread(() => Click(settings, "ImageLinkOk_Click"));
+        Ui.OnUiThread(() => Private.Click(settings, "ImageLinkOk_Click"));
         Assert.Equal(program, AppHintsDB.FromReader(UserSettings.GetSettingsEditor()).GetApplication("Beta").PathName);
         Assert.NotEqual(new int[5], DriverHints(program));
         Assert.False(settings.Visible);
@@ -196,9 +176,9 @@ public class AppHintsTests
         File.WriteAllText(bad, "not application hints");
         SaveHints();
         FormControlPanel form = ShowControlPanel();
-        Ui.OnUiThread(() => Click(form.FindSubPanel(typeof(PanelAppHints)), "ImageLinkModify_Click"));
+        Ui.OnUiThread(() => Private.Click(form.FindSubPanel(typeof(PanelAppHints)), "ImageLinkModify_Click"));
         PanelAppHintsSettings settings = (PanelAppHintsSettings)form.FindSubPanel(typeof(PanelAppHintsSettings));
-        Thread import = Ui.RunOnUiThread(() => Click(settings, "ImageLinkImport_Click"));
+        Thread import = Ui.RunOnUiThread(() => Private.Click(settings, "ImageLinkImport_Click"));
         Form open = Ui.WaitForForm<Form>(f => f.Text == "Open");
         open.Invoke(new MethodInvoker(() =>
         {
@@ -207,7 +187,7 @@ public class AppHintsTests
         }));
         Dialogs.Answer("Not application hints", "OK");
         Assert.True(import.Join(10000));
-        Assert.False((bool)((Control)Get(settings, "ImageLinkOk")).Enabled);
+        Assert.False((bool)((Control)Private.Get(settings, "ImageLinkOk")).Enabled);
         Ui.OnUiThread(form.Close);
     }
 
@@ -226,7 +206,7 @@ public class AppHintsTests
 
     private static string[] Rows(PanelApplicationScan scan, string list)
     {
-        return ((Panel)Get(scan, list)).Controls.Cast<Control>().Select(row => row.Tag + "=" + row.Controls[0].Text).OrderBy(r => r).ToArray();
+        return ((Panel)Private.Get(scan, list)).Controls.Cast<Control>().Select(row => row.Tag + "=" + row.Controls[0].Text).OrderBy(r => r).ToArray();
     }
 
     [Fact]
@@ -247,10 +227,10 @@ public class AppHintsTests
         {
             form.AddPanel(typeof(PanelApplicationScan));
             scan = (PanelApplicationScan)form.FindSubPanel(typeof(PanelApplicationScan));
-            Set(scan, "mPresetsDB", AppHintsDB.FromReader(new FileSettingsReader(Path.Combine(CoreTests.Bin, "Presets.dat"))));
+            Private.Set(scan, "mPresetsDB", AppHintsDB.FromReader(new FileSettingsReader(Path.Combine(CoreTests.Bin, "Presets.dat"))));
             scan.AppDB = db;
             form.ShowSubPanel(typeof(PanelApplicationScan));
-            Call(scan, "ScanFolder", folder);
+            Private.Call(scan, "ScanFolder", folder);
         });
         Assert.Equal(new[] { "3ds max=", "AutoCAD=" + acad, "SolidWorks=" + sldworks }, Rows(scan, "PanelApplications"));
         Assert.Equal(new[] { "Half-Life 2=" + hl2, "Quake III Arena=", "Unreal Tournament 2004=" }, Rows(scan, "PanelGames"));

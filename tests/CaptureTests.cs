@@ -119,8 +119,7 @@ public class CaptureTests
     {
         Thread activation = Ui.RunOnUiThread(HotkeysTests.Item("ScreepCapture", "ToFile").Activate);
         FormDesktopAreaSelection selection = Ui.WaitForForm<FormDesktopAreaSelection>(f => true);
-        selection.Invoke(new MethodInvoker(() => typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic)
-            .Invoke(selection, new object[] { new KeyEventArgs(Keys.Escape) })));
+        selection.Invoke(new MethodInvoker(() => Private.Call(selection, "OnKeyDown", new KeyEventArgs(Keys.Escape))));
         Assert.True(activation.Join(10000));
         Assert.Equal(Rectangle.Empty, selection.SelectedArea);
         Assert.Null(selection.SelectedImage);

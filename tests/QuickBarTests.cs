@@ -16,11 +16,6 @@ public class QuickBarTests
 {
     static QuickBarTests() { Ui.Init(); }
 
-    private static void Call(object target, string method)
-    {
-        target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { null, EventArgs.Empty });
-    }
-
     [Fact]
     public void LauncherShowsABarInACornerWhileADesktopIsNotOnTopAndItsButtonBringsItBack()
     {
@@ -41,7 +36,7 @@ public class QuickBarTests
             FormQuickBar bar = Ui.WaitForForm<FormQuickBar>(f => true);
             Assert.Equal(Screen.PrimaryScreen.WorkingArea.Location, bar.Location);
 
-            bar.Invoke(new MethodInvoker(() => Call(bar, "ImageLinkShowDesktop_Click")));
+            bar.Invoke(new MethodInvoker(() => Private.Click(bar, "ImageLinkShowDesktop_Click")));
             Assert.False(ZoomTests.Zoomer.Active);
             Assert.True(bar.IsDisposed);
         }
@@ -62,11 +57,10 @@ public class QuickBarTests
             {
                 bar.Show();
                 bar.Location = new Point(workArea.Right - bar.Width - 20, workArea.Bottom - bar.Height - 30);
-                MethodInfo update = typeof(FormQuickBar).GetMethod("UpdatePosition", BindingFlags.Instance | BindingFlags.NonPublic);
-                update.Invoke(bar, null);
+                Private.Call(bar, "UpdatePosition");
                 Assert.Equal(new Point(workArea.Right - bar.Width, workArea.Bottom - bar.Height), bar.Location);
                 bar.Location = new Point(workArea.Right - bar.Width - 20, workArea.Top + 30);
-                update.Invoke(bar, null);
+                Private.Call(bar, "UpdatePosition");
                 Assert.Equal(new Point(workArea.Right - bar.Width, workArea.Top), bar.Location);
             }
         });

@@ -11,14 +11,9 @@ public class TrayTests
 {
     static TrayTests() { Ui.Init(); }
 
-    private static object Call(object target, string method, params object[] args)
-    {
-        return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
-    }
-
     private static string[] MenuTexts(QuickDeskPlugin tray)
     {
-        ContextMenu menu = (ContextMenu)typeof(QuickDeskPlugin).GetField("mContextMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tray);
+        ContextMenu menu = (ContextMenu)Private.Get(tray, "mContextMenu");
         return menu.MenuItems.Cast<MenuItem>().Select(m => m.Text).ToArray();
     }
 
@@ -35,7 +30,7 @@ public class TrayTests
         Assert.True(startable.Initialize());
         Assert.True(startable.Start());
         Assert.True(((IQuickDeskIcon)tray).Visible);
-        Call(tray, "MouseDownHandler", null, null);
+        Private.Call(tray, "MouseDownHandler", null, null);
         Assert.Contains("Hotkeys...", MenuTexts(tray));
         startable.Stop();
         Assert.False(((IQuickDeskIcon)tray).Visible);
@@ -50,10 +45,10 @@ public class TrayTests
     private void MenuIsOrderedOnUiThread()
     {
         QuickDeskPlugin tray = new QuickDeskPlugin();
-        Call(tray, "AddPluginsToQuickDeskMenu", new object[] { new[] { typeof(TrayTests).Assembly } });
+        Private.Call(tray, "AddPluginsToQuickDeskMenu", new object[] { new[] { typeof(TrayTests).Assembly } });
         Assert.Equal(new[] { "first", "-", "second", "-", "third", "fourth" }, MenuTexts(tray));
         TestItem.Activated = null;
-        Call(tray, "MouseDoubleClickHandler", null, EventArgs.Empty);
+        Private.Call(tray, "MouseDoubleClickHandler", null, EventArgs.Empty);
         Assert.Equal("second", TestItem.Activated);
     }
 

@@ -66,8 +66,7 @@ internal static class Ui
 
     private static void Mouse(Form form, string handler, Point point)
     {
-        typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
-            .Invoke(form, new object[] { new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0) });
+        Private.Call(form, handler, new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0));
     }
 
     internal static Form ShowColoredForm(Rectangle bounds, Color color)
@@ -123,5 +122,36 @@ internal static class Dialogs
                 return button;
         }
         return null;
+    }
+}
+
+/// <summary>
+/// Reaches the program's non-public members where the user's click or key would.
+/// </summary>
+internal static class Private
+{
+    private const BindingFlags Instance = BindingFlags.Instance | BindingFlags.NonPublic;
+
+    internal static object Get(object target, string field)
+    {
+        return target.GetType().GetField(field, Instance).GetValue(target);
+    }
+
+    internal static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, Instance).SetValue(target, value);
+    }
+
+    internal static object Call(object target, string method, params object[] args)
+    {
+        return target.GetType().GetMethod(method, Instance).Invoke(target, args);
+    }
+
+    /// <summary>
+    /// Calls an event handler as its event would.
+    /// </summary>
+    internal static void Click(object target, string handler)
+    {
+        Call(target, handler, null, EventArgs.Empty);
     }
 }

@@ -64,9 +64,17 @@ namespace Matrox.PowerDesk.Win32Wrapper
         }
     }
 
-    public partial class Win32Windows
+    public class Win32Windows
     {
         private static Hashtable mStyles = new Hashtable();
+
+        /// <summary>
+        /// The desktop window: the handle Graphics.FromHwnd takes for the whole screen.
+        /// </summary>
+        public static IntPtr GetDesktopWindow()
+        {
+            return IntPtr.Zero;
+        }
 
         public static int GetWindowLong(IntPtr hWnd, int index)
         {
@@ -88,20 +96,6 @@ namespace Matrox.PowerDesk.Win32Wrapper
                 mStyles[hWnd + "/" + index] = value;
                 return previous;
             }
-        }
-    }
-}
-
-namespace Matrox.PowerDesk.Win32Wrapper
-{
-    public partial class Win32Windows
-    {
-        /// <summary>
-        /// The desktop window: the handle Graphics.FromHwnd takes for the whole screen.
-        /// </summary>
-        public static IntPtr GetDesktopWindow()
-        {
-            return IntPtr.Zero;
         }
     }
 

@@ -1,8 +1,9 @@
 // Stand-in for the driver's desktop feature: a desktop is off top while the zoom of its card is
-// active on its output, and back on top when the zoom ends; each change raises DesktopChanged.
-// Not the real driver.
+// active on its output, and back on top when the zoom ends; each change raises DesktopChanged
+// from another thread, not inside the call that applied it. Not the real driver.
 using System;
 using System.Collections;
+using System.Threading;
 using Matrox.PowerDesk.Configuration;
 using Matrox.PowerDesk.Devices;
 
@@ -26,6 +27,7 @@ namespace Matrox.PowerDesk.Features
     public class DesktopSingleton : IDesktop
     {
         private static Hashtable mDesktops = new Hashtable();
+        private static object mNotifications = new object();
         private IPowerDeskCompatibleAdapter mAdapter;
         private IAttachedOutput mOutput;
         private bool mWasOnTop;
@@ -75,7 +77,9 @@ namespace Matrox.PowerDesk.Features
         }
 
         /// <summary>
-        /// Raises DesktopChanged on every desktop whose place changed since the last time.
+        /// Raises DesktopChanged on every desktop whose place changed since the last time. As a
+        /// driver's notification, it arrives on a thread of its own, not inside the call that
+        /// applied the change; notifications are raised one at a time.
         /// </summary>
         internal static void RaiseChanges()
         {
@@ -91,11 +95,20 @@ namespace Matrox.PowerDesk.Features
                     }
                 }
             }
-            foreach (DesktopSingleton desktop in changed)
+            if (changed.Count > 0)
+                ThreadPool.QueueUserWorkItem(RaiseChanged, changed);
+        }
+
+        private static void RaiseChanged(object changed)
+        {
+            lock (mNotifications)
             {
-                FeatureChangeHandler handler = desktop.DesktopChanged;
-                if (handler != null)
-                    handler(desktop, new FeatureChanges());
+                foreach (DesktopSingleton desktop in (ArrayList)changed)
+                {
+                    FeatureChangeHandler handler = desktop.DesktopChanged;
+                    if (handler != null)
+                        handler(desktop, new FeatureChanges());
+                }
             }
         }
     }

@@ -36,8 +36,11 @@ public class QuickBarTests
             FormQuickBar bar = Ui.WaitForForm<FormQuickBar>(f => true);
             Assert.Equal(Screen.PrimaryScreen.WorkingArea.Location, bar.Location);
 
-            bar.Invoke(new MethodInvoker(() => Private.Click(bar, "ImageLinkShowDesktop_Click")));
+            LinkLabel link = bar.Controls[0].Controls.OfType<LinkLabel>().Single();
+            Ui.Click(link, new Point(5, link.Height - 5));
             Assert.False(ZoomTests.Zoomer.Active);
+            for (int i = 0; i < 100 && !bar.IsDisposed; i++)
+                Thread.Sleep(50);
             Assert.True(bar.IsDisposed);
         }
         finally

@@ -64,6 +64,21 @@ internal static class Ui
         }));
     }
 
+    /// <summary>
+    /// Presses and releases the left mouse button on the control, in its client coordinates, as
+    /// Mono's X driver hands a click to the control's window procedure.
+    /// </summary>
+    internal static void Click(Control control, Point point)
+    {
+        const int WM_LBUTTONDOWN = 0x0201, WM_LBUTTONUP = 0x0202, MK_LBUTTON = 1;
+        IntPtr position = (IntPtr)((point.Y << 16) | point.X);
+        control.Invoke(new MethodInvoker(() =>
+        {
+            Private.Call(control, "WndProc", Message.Create(control.Handle, WM_LBUTTONDOWN, (IntPtr)MK_LBUTTON, position));
+            Private.Call(control, "WndProc", Message.Create(control.Handle, WM_LBUTTONUP, IntPtr.Zero, position));
+        }));
+    }
+
     private static void Mouse(Form form, string handler, Point point)
     {
         Private.Call(form, handler, new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0));

@@ -2,9 +2,11 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Matrox.PowerDesk;
 using Matrox.PowerDesk.QuickDesk;
+using Matrox.PowerDesk.UI;
 using Xunit;
 
 public class TrayTests
@@ -37,7 +39,23 @@ public class TrayTests
     }
 
     [Fact]
-    public void MenuIsOrderedWithSeparatorsBetweenFamiliesAndDoubleClickActivatesTheDefault()
+    public void DoubleClickOpensTheControlPanelOnTheHintsPage()
+    {
+        QuickDeskPlugin tray = null;
+        Ui.OnUiThread(() =>
+        {
+            tray = new QuickDeskPlugin();
+            Private.Call(tray, "MouseDownHandler", null, null);
+        });
+        Thread doubleClick = Ui.RunOnUiThread(() => Private.Click(tray, "MouseDoubleClickHandler"));
+        FormControlPanel form = Ui.WaitForForm<FormControlPanel>(f => true);
+        Assert.True(form.FindSubPanel(typeof(PanelAppHints)).Visible);
+        form.Invoke(new MethodInvoker(form.Close));
+        Assert.True(doubleClick.Join(10000));
+    }
+
+    [Fact]
+    public void MenuIsOrderedWithSeparatorsBetweenFamilies()
     {
         Ui.OnUiThread(MenuIsOrderedOnUiThread);
     }
@@ -47,14 +65,10 @@ public class TrayTests
         QuickDeskPlugin tray = new QuickDeskPlugin();
         Private.Call(tray, "AddPluginsToQuickDeskMenu", new object[] { new[] { typeof(TrayTests).Assembly } });
         Assert.Equal(new[] { "first", "-", "second", "-", "third", "fourth" }, MenuTexts(tray));
-        TestItem.Activated = null;
-        Private.Call(tray, "MouseDoubleClickHandler", null, EventArgs.Empty);
-        Assert.Equal("second", TestItem.Activated);
     }
 
     internal class TestItem : IQuickDeskItem
     {
-        public static string Activated;
         private string mName;
         public TestItem(string name) { mName = name; }
         public string Name { get { return mName; } }
@@ -63,13 +77,7 @@ public class TrayTests
         public bool Checked { get { return false; } set { } }
         public Icon Icon { get { return null; } }
         public IQuickDeskItem[] SubItems { get { return new IQuickDeskItem[0]; } }
-        public void Activate() { Activated = mName; }
-    }
-
-    [DefaultItem(true)]
-    internal class DefaultTestItem : TestItem
-    {
-        public DefaultTestItem(string name) : base(name) { }
+        public void Activate() { }
     }
 
     internal abstract class TestPlugin : IQuickDeskPlugIn
@@ -87,7 +95,7 @@ public class TrayTests
     [Family("A"), Order(2)]
     internal class SecondPlugin : TestPlugin
     {
-        public override IQuickDeskItem[] Items { get { return new IQuickDeskItem[] { new DefaultTestItem("second") }; } }
+        public override IQuickDeskItem[] Items { get { return new IQuickDeskItem[] { new TestItem("second") }; } }
     }
 
     [Family("C"), Order(2.5f)]

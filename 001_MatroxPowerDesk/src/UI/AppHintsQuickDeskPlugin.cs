@@ -23,6 +23,7 @@ namespace Matrox.PowerDesk.UI
 		}
 	}
 
+	[DefaultItem(true)]
 	internal class AppHintsQuickDeskItem : IQuickDeskItem
 	{
 		private bool mChecked = false;

@@ -134,8 +134,12 @@ public class AppHintsTests
     [Fact]
     public void SettingsPanelChecksTheNameAndPathBeforeSavingAndSending()
     {
-        SaveHints("Zeta", "/apps/zeta.exe", true);
-        string program = Path.GetTempFileName();
+        AppHintsDB db = SaveHints("Zeta", "/apps/zeta.exe", true);
+        // A mode that the card does not list leaves its box empty; Ok still saves.
+        db.GetApplication("").GigacolorMode = GigacolorMode.Default;
+        db.Save(UserSettings.GetSettingsEditor());
+        new SetAppHints(Display) { AppName = "/apps/zeta.exe", GigacolorMode = 1 }.Apply();
+        string program = Path.GetTempFileName(), other = Path.GetTempFileName();
         FormControlPanel form = ShowControlPanel();
         Ui.OnUiThread(() => Private.Click(form.FindSubPanel(typeof(PanelAppHints)), "ImageLinkAdd_Click"));
         PanelAppHintsSettings settings = (PanelAppHintsSettings)form.FindSubPanel(typeof(PanelAppHintsSettings));
@@ -166,6 +170,13 @@ public class AppHintsTests
         Assert.Equal(program, AppHintsDB.FromReader(UserSettings.GetSettingsEditor()).GetApplication("Beta").PathName);
         Assert.NotEqual(new int[5], DriverHints(program));
         Assert.False(settings.Visible);
+
+        // Replacing a hint removes the replaced one's driver entry, kept by program path.
+        Ui.OnUiThread(() => Private.Click(form.FindSubPanel(typeof(PanelAppHints)), "ImageLinkAdd_Click"));
+        type("Zeta", other);
+        ClickAndAnswer(settings, "ImageLinkOk_Click", "Hint name taken", "Yes");
+        Assert.Equal(other, AppHintsDB.FromReader(UserSettings.GetSettingsEditor()).GetApplication("Zeta").PathName);
+        Assert.Equal(new int[5], DriverHints("/apps/zeta.exe"));
         Ui.OnUiThread(form.Close);
     }
 

@@ -132,7 +132,7 @@ public class HotkeysTests
     }
 
     [Fact]
-    public void AllZeroHotkeyOnlyUnregisters()
+    public void AllZeroHotkeyClearsTheItemsHotkey()
     {
         Ui.OnUiThread(() =>
         {
@@ -143,9 +143,8 @@ public class HotkeysTests
                 manager.SetItemHotkey(Hotkey(3, Keys.Q), zoom);
                 manager.SetItemHotkey(new HotkeyInfo(), zoom);
                 HotkeyInfo kept;
-                Assert.True(manager.GetItemHotkey(zoom, out kept));
-                Assert.Equal(Hotkey(3, Keys.Q), kept);
-                Assert.NotNull(UserSettings.GetSettingsEditor().GetSetting("HotkeyItem.PixelTouch.PixelTouch.ZoomFactor"));
+                Assert.False(manager.GetItemHotkey(zoom, out kept));
+                Assert.Null(UserSettings.GetSettingsEditor().GetSetting("HotkeyItem.PixelTouch.PixelTouch.ZoomFactor"));
                 // The combination is free again for any window.
                 Assert.True(Win32System.RegisterHotKey(new IntPtr(-1), 1, 3, (uint)Keys.Q));
                 Win32System.UnregisterHotKey(new IntPtr(-1), 1);
@@ -153,6 +152,39 @@ public class HotkeysTests
             finally
             {
                 UserSettings.GetSettingsEditor().DeleteSettings("HotkeyItem.");
+                StopManager(manager);
+            }
+        });
+    }
+
+    [Fact]
+    public void ResumeRegistersTheOtherHotkeysWhenOneIsTaken()
+    {
+        Ui.OnUiThread(() =>
+        {
+            IHotkeysItem zoom = Item("PixelTouch", "ZoomFactor"), panning = Item("PixelTouch", "PanningStyle");
+            Hotkeys manager = StartManager();
+            try
+            {
+                manager.SetItemHotkey(Hotkey(3, Keys.R), zoom);
+                manager.SetItemHotkey(Hotkey(3, Keys.T), panning);
+                // Each in turn is taken by another window while they are suspended, so one of
+                // the two is the first that Resume meets.
+                foreach (Keys taken in new[] { Keys.R, Keys.T })
+                {
+                    Keys other = (taken == Keys.R) ? Keys.T : Keys.R;
+                    Assert.True(manager.Suspend());
+                    Assert.True(Win32System.RegisterHotKey(new IntPtr(-1), 1, 3, (uint)taken));
+                    Assert.False(manager.Resume());
+                    Win32System.UnregisterHotKey(new IntPtr(-1), 1);
+                    Assert.False(Win32System.RegisterHotKey(new IntPtr(-1), 2, 3, (uint)other));
+                    manager.Suspend();
+                    Assert.True(manager.Resume());
+                }
+            }
+            finally
+            {
+                manager.DeleteAllHotkeys();
                 StopManager(manager);
             }
         });

@@ -47,6 +47,13 @@ public class QuickBarTests
         {
             launcher.Stop();
         }
+
+        // A stopped launcher shows no bar.
+        CoreTests.ParseCommandLine("ZoomCommandHandler", "/EnableZoom(100,100,640,480)");
+        Thread.Sleep(500);
+        bool shown = Application.OpenForms.OfType<FormQuickBar>().Any();
+        CoreTests.ParseCommandLine("ZoomCommandHandler", "/DisableZoom");
+        Assert.False(shown);
     }
 
     [Fact]

@@ -64,7 +64,7 @@ public class TrayTests
     {
         QuickDeskPlugin tray = new QuickDeskPlugin();
         Private.Call(tray, "AddPluginsToQuickDeskMenu", new object[] { new[] { typeof(TrayTests).Assembly } });
-        Assert.Equal(new[] { "first", "-", "second", "-", "third", "fourth" }, MenuTexts(tray));
+        Assert.Equal(new[] { "minus two", "minus one", "no order", "-", "first", "-", "second", "-", "third", "fourth" }, MenuTexts(tray));
     }
 
     internal class TestItem : IQuickDeskItem
@@ -108,5 +108,24 @@ public class TrayTests
     internal class FirstPlugin : TestPlugin
     {
         public override IQuickDeskItem[] Items { get { return new IQuickDeskItem[] { new TestItem("first") }; } }
+    }
+
+    // Sorted in this order, a plug-in without an order counts as 0 when a later one is placed.
+    [Family("D"), Order(-2)]
+    internal class MinusTwoPlugin : TestPlugin
+    {
+        public override IQuickDeskItem[] Items { get { return new IQuickDeskItem[] { new TestItem("minus two") }; } }
+    }
+
+    [Family("D")]
+    internal class NoOrderPlugin : TestPlugin
+    {
+        public override IQuickDeskItem[] Items { get { return new IQuickDeskItem[] { new TestItem("no order") }; } }
+    }
+
+    [Family("D"), Order(-1)]
+    internal class MinusOnePlugin : TestPlugin
+    {
+        public override IQuickDeskItem[] Items { get { return new IQuickDeskItem[] { new TestItem("minus one") }; } }
     }
 }

@@ -33,12 +33,12 @@ public class ZoomTests
     }
 
     [Fact]
-    public void SwitchNamesAreCaseSensitiveAndUnknownOrMalformedOnesChangeNothing()
+    public void SwitchesIgnoreCaseAndUnknownOrMalformedOnesChangeNothing()
     {
         Zoomer.Active = false;
         Zoomer.DestinationAttributes.FilteringType = ZoomFilteringType.AnyBilinearHalt;
         Zoomer.SourceAttributes.PanningStyle = ZoomPanningStyle.Instant;
-        ParseCommandLine("/EnableZoom(,,,)", "/ZoomFiltering(exactbilinearhalt)", "/ZoomPanningStyle(Sideways)");
+        ParseCommandLine("/EnableZoom(,,,)", "/ZoomFiltering(Exact)", "/ZoomPanningStyle(Sideways)");
         Assert.False(Zoomer.Active);
         Assert.Equal(ZoomFilteringType.AnyBilinearHalt, Zoomer.DestinationAttributes.FilteringType);
         Assert.Equal(ZoomPanningStyle.Instant, Zoomer.SourceAttributes.PanningStyle);

@@ -37,6 +37,7 @@ internal class OutputLocator
 			{
 				// Find the single qualifying output
 				DisplayOutput found = null;
+				bool severalFound = false;
 				foreach (GraphicsAdapter foundOutput in AdapterCatalog.GetAdapters())
 				{
 					foreach (DisplayOutput foundDesk in foundOutput.AttachedOutputs)
@@ -50,13 +51,18 @@ internal class OutputLocator
 							}
 							else
 							{
-								// A second qualifying output on the same adapter clears the
-								// candidate, so no choice is made between them.
+								// A second qualifying output clears the candidate, so no choice
+								// is made between them, and the search ends.
 								found = null;
+								severalFound = true;
 								break;
 							} // end if found
 						} // end if (PixelTouchDetector.IsSupported(foundDesk))
 					} // end foreach foundDesk
+					if (severalFound)
+					{
+						break;
+					}
 				} // end foreach foundOutput
 
 				// Found, then return desktop

@@ -70,7 +70,8 @@ public class TrayIconHost: MarshalByRefObject, IAppLifecycle, ITrayIcon
 		mNotifyIcon.ContextMenu = mMenu = new ContextMenu();
 
 		// This build also sets the double-click target, since BuildMenuItems assigns mSingleItem
-		// as it goes.
+		// as it goes; one from an earlier build is dropped first.
+		mSingleItem = null;
 		mMenuDescriptions = this.CreatePopupMenu(AssemblyCatalog.FindAllInstances());
 	}
 
@@ -183,6 +184,7 @@ public class TrayIconHost: MarshalByRefObject, IAppLifecycle, ITrayIcon
 			foreach (object	item2 in ordered)
 			{
 				Attribute[] subAttributes = Attribute.GetCustomAttributes(item2.GetType());
+				existingOrder = 0.0f;
 
 				foreach (Attribute subAttribute in subAttributes)
 				{

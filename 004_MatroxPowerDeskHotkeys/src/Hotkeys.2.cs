@@ -56,9 +56,8 @@ namespace Matrox.PowerDesk.Hotkeys {
             //start the plugins
             foreach (IHotkeysPlugIn plugin in mFoundPlugins) {
 
-                // Once one plug-in fails, the && skips Start on the later ones, though their items
-                // are still read and registered.
-                result = result && plugin.Start(this);
+                // Every plug-in is started; the result is false when any of them fails.
+                result = plugin.Start(this) && result;
                 mPluginItems[plugin] = plugin.Items;
 
                 foreach (IHotkeysItem item in plugin.Items) {
@@ -220,8 +219,8 @@ namespace Matrox.PowerDesk.Hotkeys {
             // unregister & remove old
             mTransparentDlg.UnregisterHotKey(item.GetHashCode());
 
-            // All-zero modifiers and key mean "no hotkey": only the old one is unregistered, and
-            // the saved setting and table entry are left as they were.
+            // All-zero modifiers and key mean "no hotkey": the old one is unregistered, and its
+            // saved setting and table entry are removed.
             if (hotkey.modifiers != 0 || hotkey.virtualKey != 0) {
                 // register the new
                 if (mTransparentDlg.RegisterHotKey(item.GetHashCode(), hotkey.modifiers, hotkey.virtualKey)) {
@@ -237,6 +236,11 @@ namespace Matrox.PowerDesk.Hotkeys {
                     UserSettings.GetSettingsEditor().SetSetting(key, stream.GetBuffer());
                     mItemHotkeys[item] = hotkey;
                 }
+            }
+            else {
+                string key = "HotkeyItem." + plugin.GetType().Assembly.GetName().Name + "." + plugin.PluginDescriptor + "." + item.ItemDescriptor;
+                UserSettings.GetSettingsEditor().DeleteSetting(key);
+                mItemHotkeys.Remove(item);
             }
             Win32System.GetLastError();
         }
@@ -266,8 +270,8 @@ namespace Matrox.PowerDesk.Hotkeys {
             IDictionaryEnumerator et = mItemHotkeys.GetEnumerator();
             while (et.MoveNext()) {
                 IHotkeysItem item = (IHotkeysItem)et.Key;
-                // Once one call fails, the && skips the rest, so later hotkeys stay registered.
-                result = result && mTransparentDlg.UnregisterHotKey(item.GetHashCode());
+                // Every hotkey is unregistered even after one call fails.
+                result = mTransparentDlg.UnregisterHotKey(item.GetHashCode()) && result;
             }
             return result;
         }
@@ -278,8 +282,8 @@ namespace Matrox.PowerDesk.Hotkeys {
             while (et.MoveNext()) {
                 IHotkeysItem item = (IHotkeysItem)et.Key;
                 HotkeyInfo hotkey = (HotkeyInfo)et.Value;
-                // As in UnregisterAllHotkeys, the first failure skips the remaining registrations.
-                result = result && mTransparentDlg.RegisterHotKey(item.GetHashCode(), hotkey.modifiers, hotkey.virtualKey);
+                // As in UnregisterAllHotkeys, a failure does not skip the remaining registrations.
+                result = mTransparentDlg.RegisterHotKey(item.GetHashCode(), hotkey.modifiers, hotkey.virtualKey) && result;
             }
             return result;
         }

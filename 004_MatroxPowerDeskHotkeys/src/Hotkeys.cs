@@ -83,10 +83,8 @@ namespace Matrox.PowerDesk.Hotkeys
 
 			foreach (IHotkeyPlugin plugin in m_plugins)
 			{
-				// Because of the short-circuit, once one plug-in's Start returns false the later
-				// plug-ins are not started, though their items are still mapped and their hotkeys
-				// restored.
-				bOperation = bOperation && plugin.Start(this);
+				// Every plug-in is started; the result is false when any of them fails.
+				bOperation = plugin.Start(this) && bOperation;
 				hashTablePluginsToItems[plugin] = plugin.Items;
 
 				//
@@ -352,6 +350,13 @@ namespace Matrox.PowerDesk.Hotkeys
 					hashTableItemsToHotKeys[item]=hotkey;
 				}
 			}
+			else
+			{
+				// An empty hotkey clears the item's saved hotkey.
+				string itemSettingKey = "HotkeyItem." + plugin.GetType().Assembly.GetName().Name + "." + plugin.PluginDescriptor + "." + item.ItemDescriptor;
+				SettingsManager.GetStore().DeleteSetting(itemSettingKey);
+				hashTableItemsToHotKeys.Remove(item);
+			}
 
 			NativeHotkeyApi.ResetPowerDeskEscapeCache();
 		}
@@ -394,9 +399,8 @@ namespace Matrox.PowerDesk.Hotkeys
 			{
 				IHotkeyItem item=(IHotkeyItem)enumerator.Key;
 
-				// Short-circuit: after the first failed unregister, the rest are not attempted and
-				// the result stays false.
-				returnValue = returnValue && formDispatchHotkey.UnregisterHotkey(item.GetHashCode());
+				// Every hotkey is unregistered even after one fails; the result is then false.
+				returnValue = formDispatchHotkey.UnregisterHotkey(item.GetHashCode()) && returnValue;
 			}
 
 			return returnValue;
@@ -416,9 +420,8 @@ namespace Matrox.PowerDesk.Hotkeys
 				IHotkeyItem item=(IHotkeyItem)enumerator.Key;
 				Hotkey hotkey=(Hotkey)enumerator.Value;
 
-				// Short-circuit: after the first failed register, the remaining hotkeys are not
-				// registered.
-				returnValue = returnValue && formDispatchHotkey.RegisterHotkey(item.GetHashCode(),hotkey.Modifiers,hotkey.KeyCode);
+				// A failed register does not skip the remaining hotkeys.
+				returnValue = formDispatchHotkey.RegisterHotkey(item.GetHashCode(),hotkey.Modifiers,hotkey.KeyCode) && returnValue;
 			}
 
 			return returnValue;

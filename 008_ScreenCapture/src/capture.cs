@@ -30,6 +30,8 @@ public class ScreenCapture
 			// GDI+ calls on a Graphics fail while its HDC is held.
 			gr.ReleaseHdc(ptrDest);
 			grpSource.ReleaseHdc(ptrSrc);
+			gr.Dispose();
+			grpSource.Dispose();
 		}
 
 		return imgScreenArea;
@@ -57,6 +59,7 @@ public class ScreenCapture
 		screenRegion.ShowDialog();
 		// The result is null when no region was picked, and nothing is saved then.
 		Image imgScreenArea = screenRegion.d();
+		screenRegion.Dispose();
 
 		//save captured image
 		if (imgScreenArea != null)
@@ -139,6 +142,7 @@ public class ScreenCapture
 		CapturePreviewForm screenRegion = new CapturePreviewForm(CaptureSource.a(), 1.0f, true);
 		screenRegion.ShowDialog();
 		Image imgScreenArea = screenRegion.d();
+		screenRegion.Dispose();
 
 		//inform other thread to save clipboard data
 		if (imgScreenArea != null)

@@ -29,17 +29,16 @@ public class ZoomCommandHandler : MarshalByRefObject, ICommandLineHandler
 
     /// <summary>
     /// Each argument is tried against the patterns in order and the first match wins, so an
-    /// argument that matches none is skipped. Any exception ends the whole loop, which means the
-    /// arguments after a failing one are not processed.
+    /// argument that matches none is skipped, as is an enable-zoom argument whose numbers do not
+    /// convert.
     /// </summary>
     void ICommandLineHandler.ParseCommandLine(string[] args)
     {
         try
         {
             const System.Text.RegularExpressions.RegexOptions regexOptions = (RegexOptions.IgnoreCase | RegexOptions.Compiled);
-            // The \d* groups allow empty values, as in "/EnableZoom(,,,)". Convert.ToInt32 throws
-            // on "" and on values too large for an int, and the catch below swallows the
-            // exception.
+            // The \d* groups allow empty values, as in "/EnableZoom(,,,)". Int32.TryParse fails on
+            // "" and on values too large for an int, and that argument is then skipped.
             System.Text.RegularExpressions.Regex reEnableZoomcommandLine = new System.Text.RegularExpressions.Regex(
 				"/EnableZoom[(](?<x>\\d*),(?<y>\\d*),(?<cx>\\d*),(?<cy>\\d*)[)]", regexOptions);
             // Both parentheses are optional, so "/DisableZoom" and "/DisableZoom()" both match.
@@ -60,11 +59,12 @@ public class ZoomCommandHandler : MarshalByRefObject, ICommandLineHandler
                     // Each Result call runs the match again on the same argument, but all four
                     // calls return groups from one identical match. For example,
                     // "/EnableZoom(10,20,640,480)" gives x=10, y=20, cx=640, cy=480.
-                    int x = Convert.ToInt32(reEnableZoomcommandLine.Match(arg).Result("${x}"));
-                    int y = Convert.ToInt32(reEnableZoomcommandLine.Match(arg).Result("${y}"));
-                    int cx = Convert.ToInt32(reEnableZoomcommandLine.Match(arg).Result("${cx}"));
-                    int cy = Convert.ToInt32(reEnableZoomcommandLine.Match(arg).Result("${cy}"));
-                    EnableZoom(x, y, cx, cy);
+                    int x, y, cx, cy;
+                    if (Int32.TryParse(reEnableZoomcommandLine.Match(arg).Result("${x}"), out x) &&
+                        Int32.TryParse(reEnableZoomcommandLine.Match(arg).Result("${y}"), out y) &&
+                        Int32.TryParse(reEnableZoomcommandLine.Match(arg).Result("${cx}"), out cx) &&
+                        Int32.TryParse(reEnableZoomcommandLine.Match(arg).Result("${cy}"), out cy))
+                        EnableZoom(x, y, cx, cy);
                 }
                 else if (reDisableZoomCommandLine.IsMatch(arg))
                 {
@@ -73,24 +73,23 @@ public class ZoomCommandHandler : MarshalByRefObject, ICommandLineHandler
                 else if (reZoomFilteringCommandLine.IsMatch(arg))
                 {
                     string filteringStyle = reZoomFilteringCommandLine.Match(arg).Result("${FilteringStyle}");
-                    // The regex ignores case, but this comparison is ordinal and case-sensitive.
-                    // The captured text must equal the enum member name exactly, for example
-                    // "AnyBilinearHalt", or nothing happens.
-                    if (filteringStyle == ZoomFilteringType.AnyBilinearHalt.ToString())
+                    // The regex ignores case, and so does this comparison with the enum member
+                    // names, for example "AnyBilinearHalt"; any other value does nothing.
+                    if (String.Compare(filteringStyle, ZoomFilteringType.AnyBilinearHalt.ToString(), true) == 0)
                         ZoomFiltering(ZoomFilteringType.AnyBilinearHalt);
-                    else if (filteringStyle == ZoomFilteringType.ExactBilinearHalt.ToString())
+                    else if (String.Compare(filteringStyle, ZoomFilteringType.ExactBilinearHalt.ToString(), true) == 0)
                         ZoomFiltering(ZoomFilteringType.ExactBilinearHalt);
                 }
                 else if (reZoomPanningStyleCommandLine.IsMatch(arg))
                 {
                     string panningStyle = reZoomPanningStyleCommandLine.Match(arg).Result("${PanningStyle}");
-                    // The comparison is exact and case-sensitive against the enum names. Any other
+                    // The comparison with the enum names ignores case, as the regex does. Any other
                     // value is dropped without a message.
-                    if (panningStyle == ZoomPanningStyle.Instant.ToString())
+                    if (String.Compare(panningStyle, ZoomPanningStyle.Instant.ToString(), true) == 0)
                         SetZoomPanningStyle(ZoomPanningStyle.Instant);
-                    else if (panningStyle == ZoomPanningStyle.Auto.ToString())
+                    else if (String.Compare(panningStyle, ZoomPanningStyle.Auto.ToString(), true) == 0)
                         SetZoomPanningStyle(ZoomPanningStyle.Auto);
-                    else if (panningStyle == ZoomPanningStyle.Manual.ToString())
+                    else if (String.Compare(panningStyle, ZoomPanningStyle.Manual.ToString(), true) == 0)
                         SetZoomPanningStyle(ZoomPanningStyle.Manual);
                 }
             }
@@ -136,10 +135,9 @@ public class ZoomCommandHandler : MarshalByRefObject, ICommandLineHandler
                 return false;
 
             System.Drawing.Rectangle rc = new System.Drawing.Rectangle(x, y, cx, cy);
-            // Rectangle.IsEmpty is true only when x, y, width and height are all zero, so
-            // "/EnableZoom(0,0,0,0)" does nothing. A zero width with a non-zero origin still goes
-            // through.
-            if (!rc.IsEmpty)
+            // A zero width or height, as in "/EnableZoom(0,0,0,0)" or "/EnableZoom(10,10,0,480)",
+            // does nothing.
+            if (rc.Width > 0 && rc.Height > 0)
             {
                 // The source rectangle is set before the zoomer is activated, so activation starts
                 // with the new region.

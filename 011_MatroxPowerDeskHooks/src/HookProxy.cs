@@ -19,6 +19,7 @@ namespace Matrox.PowerDesk.Hooks
             if (HookProxy.m_hmodExtHandler != null)
             {
                 Module.FreeLibrary(HookProxy.m_hmodExtHandler);
+                HookProxy.m_hmodExtHandler = null;
             }
             // Returns true even when nothing was loaded.
             return true;

@@ -114,7 +114,8 @@ namespace SolleNix
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.errorProvider = new System.Windows.Forms.ErrorProvider();
+			this.components = new System.ComponentModel.Container();
+			this.errorProvider = new System.Windows.Forms.ErrorProvider(this.components);
 			// 
 			// errorProvider
 			// 

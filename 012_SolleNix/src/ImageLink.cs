@@ -10,7 +10,7 @@ namespace SolleNix
 	/// Composite panel: a PictureBox on the left and a LinkLabel filling the rest, both forwarding
 	/// clicks, hover and keys to this control so callers only subscribe here.
 	/// </summary>
-	[DefaultProperty("LinkText")]
+	[DefaultProperty("Text")]
 	[DefaultEvent("Click")]
 	public class ImageLink
 		: System.Windows.Forms.Panel
@@ -335,11 +335,7 @@ namespace SolleNix
 		{
 			LinkLabelInternal.ActiveLinkColor = mDefaultActiveLinkColor;
 		}
-		/// <summary>
-		/// The misspelled "Shoud" prefix does not match the designer naming pattern, so the
-		/// designer will not call this method.
-		/// </summary>
-		public bool ShoudSerializeActiveLinkColor()
+		public bool ShouldSerializeActiveLinkColor()
 		{
 			return (LinkLabelInternal.ActiveLinkColor.Equals(mDefaultActiveLinkColor) == false);
 		}
@@ -362,7 +358,7 @@ namespace SolleNix
 			mHoverLinkColor = mDefaultHoverLinkColor;
 			LinkLabelInternal.LinkColor = this.GetLinkColorByState();
 		}
-		public bool ShoudSerializeHoverLinkColor()
+		public bool ShouldSerializeHoverLinkColor()
 		{
 			return (mHoverLinkColor.Equals(mDefaultHoverLinkColor) == false);
 		}
@@ -389,7 +385,7 @@ namespace SolleNix
 			mNormalLinkColor = mDefaultLinkColor;
 			LinkLabelInternal.LinkColor = this.GetLinkColorByState();
 		}
-		public bool ShoudSerializeLinkColor()
+		public bool ShouldSerializeLinkColor()
 		{
 			return (mNormalLinkColor.Equals(mDefaultLinkColor) == false);
 		}
@@ -403,15 +399,11 @@ namespace SolleNix
 			get { return LinkLabelInternal.Text; }
 			set { LinkLabelInternal.Text = value; Invalidate(); }
 		}
-		/// <summary>
-		/// Named after LinkText rather than Text, so the designer matches it only through
-		/// DefaultProperty naming, not the Text property.
-		/// </summary>
-		public void ResetLinkText()
+		public override void ResetText()
 		{
 			LinkLabelInternal.Text = mDefaultLinkText;
 		}
-		public bool ShouldSerializeLinkText()
+		public bool ShouldSerializeText()
 		{
 			return (LinkLabelInternal.Text.Equals(mDefaultLinkText) == false);
 		}
@@ -481,7 +473,9 @@ namespace SolleNix
 			set 
 			{ 
 				// Disposes the previous image before taking the new one; assigning the same
-				// instance again would leave a disposed image stored.
+				// instance again changes nothing.
+				if (value == mImage)
+					return;
 				this.ResetImage();
 				mImage = value;
 				// Built once per set so each paint avoids running the color matrix again.
@@ -691,6 +685,7 @@ namespace SolleNix
 							GraphicsUnit.Pixel,
 							disabledImageAttributes);    
 			gfx.Dispose();
+			disabledImageAttributes.Dispose();
 
 			return disabledImage;
 		}

@@ -186,9 +186,10 @@ namespace SolleNix
 															ColorAdjustType.Bitmap);
 
 					// Draw the image
-					gfx.DrawImage(	mCurrentImage, ClientRectangle,
+					gfx.DrawImage(	mCurrentImage, new Rectangle(0, 0, mCurrentImage.Width, mCurrentImage.Height),
 									0, 0, mCurrentImage.Width, mCurrentImage.Height,
 									GraphicsUnit.Pixel, disabledImageAttributes);    
+					disabledImageAttributes.Dispose();
 				}
 			}
 

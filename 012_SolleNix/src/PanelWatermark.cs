@@ -95,21 +95,22 @@ namespace SolleNix
 			// then used as it is.
 			if (nearestColor.A == 0)
 				nearestColor = BackColor;
-			// If the device cannot show BackColor exactly, it fills with the nearest color and
-			// skips the watermark entirely.
+			// If the device cannot show BackColor exactly, it fills with the nearest color; the
+			// watermark is drawn on either.
 			if (nearestColor != BackColor)
 			{
 				// The nearest color is not the same as the back color.
 				// We would like to fill the back ground with that color.
 				args.Graphics.Clear(nearestColor);
-				return;
 			}
+			else
 			{
 				// No close color has been found, simply use the back color
 
 				// Redraw the background with the back color
 				args.Graphics.Clear(BackColor);
-
+			}
+			{
 				// Redraw the image is any on top
 				if (mWatermark != null)
 				{

@@ -41,6 +41,12 @@ namespace Matrox.PowerDesk.QuickBar
 		void IStartable.Stop()
 		{
 			CustomSystemEvents.DisplayChanged -= new EventHandler(DisplayChanged);
+			// A stopped launcher no longer follows the desktops; Start attaches to them again.
+			foreach (IDesktop desktopFeature in mDesktopFeatures)
+			{
+				desktopFeature.DesktopChanged -= new FeatureChangeHandler(DesktopChanged);
+			}
+			mDesktopFeatures.Clear();
 
 			// Close raises Closed, whose handler removes the bar from mQuickBars. Iterating a copy
 			// avoids changing the list while enumerating it.

@@ -241,8 +241,8 @@ namespace Matrox.PowerDesk.AppHints
 		}
 
 		/// <summary>
-		/// Rebuilt on every read, so each access creates a new RichTextBox and repeats all the
-		/// resource lookups.
+		/// Rebuilt on every read, so each access creates and disposes a RichTextBox and repeats
+		/// all the resource lookups.
 		/// </summary>
 		public string Rtf
 		{
@@ -453,7 +453,9 @@ namespace Matrox.PowerDesk.AppHints
 			richTextBox.AppendText(HUDText);
 
 			#endregion
-			return richTextBox.Rtf;
+			string rtf = richTextBox.Rtf;
+			richTextBox.Dispose();
+			return rtf;
 		}
 
 

@@ -50,6 +50,8 @@ namespace Matrox.PowerDesk.AppHints {
             format.LineAlignment = StringAlignment.Center;
 
             args.Graphics.DrawString(this.Text,this.Font, brush,ClientRectangle,format);
+            brush.Dispose();
+            format.Dispose();
         }
     }
 }

@@ -225,12 +225,17 @@ namespace Matrox.PowerDesk.UI {
         // Fills a ApplicationSettings class with selected values in
         // the GUI Controls.
         private void FillSettingsWithUI(AppHints.ApplicationSettings applicationSettings) {
-            // Each combo box must have a selected item, or the cast and the Tag read fail. The Tag
-            // holds the matching AppHints enum value set in UpdateControlsFromCaps.
-            applicationSettings.GigacolorMode = (AppHints.GigacolorMode)(((ComboBoxItem)ComboBoxGigacolor.SelectedItem).Tag);
-            applicationSettings.AntialiasingMode = (AppHints.AntialiasingMode)(((ComboBoxItem)ComboBoxAntialiasing.SelectedItem).Tag);
-            applicationSettings.TextureFilteringMode = (AppHints.TextureFilteringMode)(((ComboBoxItem)ComboBoxTextureFiltering.SelectedItem).Tag);
-            applicationSettings.FlipMode = (AppHints.FlipMode)(((ComboBoxItem)ComboBoxFlip.SelectedItem).Tag);
+            // A combo box with no selected item, never filled or holding no item for the stored
+            // mode, leaves that mode as it is. The Tag holds the matching AppHints enum value set
+            // in UpdateControlsFromCaps.
+            if (ComboBoxGigacolor.SelectedItem != null)
+                applicationSettings.GigacolorMode = (AppHints.GigacolorMode)(((ComboBoxItem)ComboBoxGigacolor.SelectedItem).Tag);
+            if (ComboBoxAntialiasing.SelectedItem != null)
+                applicationSettings.AntialiasingMode = (AppHints.AntialiasingMode)(((ComboBoxItem)ComboBoxAntialiasing.SelectedItem).Tag);
+            if (ComboBoxTextureFiltering.SelectedItem != null)
+                applicationSettings.TextureFilteringMode = (AppHints.TextureFilteringMode)(((ComboBoxItem)ComboBoxTextureFiltering.SelectedItem).Tag);
+            if (ComboBoxFlip.SelectedItem != null)
+                applicationSettings.FlipMode = (AppHints.FlipMode)(((ComboBoxItem)ComboBoxFlip.SelectedItem).Tag);
 
             if (CheckBoxHUD.Checked)
                 applicationSettings.HUDMode = AppHints.HUDMode.On;

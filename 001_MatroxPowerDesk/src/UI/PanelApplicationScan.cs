@@ -184,7 +184,8 @@ namespace Matrox.PowerDesk.UI
 			{
 				string msg = StringManager.GetString("PanelApplicationScan.ScanError.Msg");
 				string cap = StringManager.GetString("PanelApplicationScan.ScanError.Caption");
-				MessageBox.Show(this,msg,cap);
+				// Shown on the panel's own thread, as the scan runs on a worker thread.
+				Invoke(new MethodInvoker(delegate { MessageBox.Show(this,msg,cap); }));
 			}
 
 			ScanEnded();
@@ -207,7 +208,7 @@ namespace Matrox.PowerDesk.UI
 							FileVersionInfo exeInfo = FileVersionInfo.GetVersionInfo(fileInfo.FullName);
 							bool found = true;
 							if(mPresetsDB.GetApplication(presetName).ProductName.Trim() != "" && 
-								mPresetsDB.GetApplication(presetName).ProductName.Trim() != exeInfo.ProductName.Trim())
+								mPresetsDB.GetApplication(presetName).ProductName.Trim() != (exeInfo.ProductName ?? "").Trim())
 							{
 								found = false;
 							}
@@ -218,12 +219,12 @@ namespace Matrox.PowerDesk.UI
 								if(mPresetsDB.GetApplication(presetName).Version.Trim().EndsWith("*"))
 								{
 									string version = mPresetsDB.GetApplication(presetName).Version.Trim().Trim('*');
-									if(!exeInfo.FileVersion.Trim().StartsWith(version))
+									if(!(exeInfo.FileVersion ?? "").Trim().StartsWith(version))
 									{
 										found = false;
 									}
 								}
-								else if(mPresetsDB.GetApplication(presetName).Version.Trim() != exeInfo.FileVersion.Trim())
+								else if(mPresetsDB.GetApplication(presetName).Version.Trim() != (exeInfo.FileVersion ?? "").Trim())
 								{
 									found = false;
 								}

@@ -85,11 +85,11 @@ namespace Matrox.PowerDesk.PixelTouch
 				if (pixelTouch == null)
 				{
 					// Prompt feature unavailable error box
+					mUserPrompted = true;
 					String error = StaticManagers.StringManager.GetString("Message.Text.PixelTouchSourceInvalid");
-					// This box does not set mUserPrompted, so it is not covered by the
-					// repeated-box guard.
 					String caption = StaticManagers.StringManager.GetString("Message.Caption.Error");
 					MessageBox.Show(error, caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					mUserPrompted = false;
 
 					return;
 				}

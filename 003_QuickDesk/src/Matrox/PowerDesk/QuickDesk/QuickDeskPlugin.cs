@@ -125,8 +125,9 @@ namespace Matrox.PowerDesk.QuickDesk
         /// <param name="args">Not used</param>
         private void MouseDownHandler(object sender, MouseEventArgs args)
         {
-            // Delete any existing item
+            // Delete any existing item, and the default item of the earlier build
             mContextMenu.MenuItems.Clear();
+            mDefaultItem = null;
 
             // Build the menu from the available plugins
             mAddedPlugins = AddPluginsToQuickDeskMenu(PowerDeskPlugins.Plugins);
@@ -258,6 +259,8 @@ namespace Matrox.PowerDesk.QuickDesk
                 foreach (object o in sortedList)
                 {
                     Attribute[] otherAtts = Attribute.GetCustomAttributes(o.GetType());
+                    // A plug-in without the attribute counts as 0.
+                    otherOrder = 0;
 
                     foreach (Attribute a in otherAtts)
                     {

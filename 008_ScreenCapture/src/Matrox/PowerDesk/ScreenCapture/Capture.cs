@@ -42,6 +42,8 @@ namespace Matrox.PowerDesk.ScreenCapture
                 // because GDI+ cannot draw on a Graphics while its HDC is held.
                 dcIe.ReleaseHdc(hdc);
 				imageDrawG.ReleaseHdc(imageHdc);
+				dcIe.Dispose();
+				imageDrawG.Dispose();
 			}
 			return image;
 		}
@@ -75,6 +77,7 @@ namespace Matrox.PowerDesk.ScreenCapture
 			formScreenCaptureSelect.ShowDialog();
 
 			Image  image=formScreenCaptureSelect.SelectedImage;
+			formScreenCaptureSelect.Dispose();
 
 			if(image!=null)
 			{
@@ -129,6 +132,8 @@ namespace Matrox.PowerDesk.ScreenCapture
 
 					SaveImageToFile(sfd.FileName,image,format);
 				}
+				sfd.Dispose();
+				image.Dispose();
 			}
 		}
 
@@ -171,6 +176,7 @@ namespace Matrox.PowerDesk.ScreenCapture
 			formScreenCaptureSelect.ShowDialog();
 
 			Image  image=formScreenCaptureSelect.SelectedImage;
+			formScreenCaptureSelect.Dispose();
 
 			if(image!=null)
 			{

@@ -218,6 +218,8 @@ namespace Matrox.PowerDesk.Hotkeys {
 
             // unregister & remove old
             mTransparentDlg.UnregisterHotKey(item.GetHashCode());
+            string key = "HotkeyItem." + plugin.GetType().Assembly.GetName().Name + "." +
+                plugin.PluginDescriptor + "." + item.ItemDescriptor;
 
             // All-zero modifiers and key mean "no hotkey": the old one is unregistered, and its
             // saved setting and table entry are removed.
@@ -225,9 +227,6 @@ namespace Matrox.PowerDesk.Hotkeys {
                 // register the new
                 if (mTransparentDlg.RegisterHotKey(item.GetHashCode(), hotkey.modifiers, hotkey.virtualKey)) {
                     //save it
-
-                    string key = "HotkeyItem." + plugin.GetType().Assembly.GetName().Name + "." +
-                        plugin.PluginDescriptor + "." + item.ItemDescriptor;
                     BinaryFormatter formatter = new BinaryFormatter();
                     MemoryStream stream = new MemoryStream();
                     formatter.Serialize(stream, hotkey);
@@ -238,7 +237,6 @@ namespace Matrox.PowerDesk.Hotkeys {
                 }
             }
             else {
-                string key = "HotkeyItem." + plugin.GetType().Assembly.GetName().Name + "." + plugin.PluginDescriptor + "." + item.ItemDescriptor;
                 UserSettings.GetSettingsEditor().DeleteSetting(key);
                 mItemHotkeys.Remove(item);
             }

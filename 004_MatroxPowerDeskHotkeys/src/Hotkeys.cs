@@ -327,6 +327,7 @@ namespace Matrox.PowerDesk.Hotkeys
 			// Unregister item hotkey
 
 			formDispatchHotkey.UnregisterHotkey(item.GetHashCode());
+			string itemSettingKey = "HotkeyItem." + plugin.GetType().Assembly.GetName().Name + "." + plugin.PluginDescriptor + "." + item.ItemDescriptor;
 
 			//
 			// Ignore any Windows failures while register hotkey
@@ -338,7 +339,6 @@ namespace Matrox.PowerDesk.Hotkeys
 			{
 				if (formDispatchHotkey.RegisterHotkey(item.GetHashCode(),hotkey.Modifiers,hotkey.KeyCode))
 				{
-					string itemSettingKey = "HotkeyItem." + plugin.GetType().Assembly.GetName().Name + "." + plugin.PluginDescriptor + "." + item.ItemDescriptor;
 					MemoryStream ms = new MemoryStream();
 					BinaryWriter writer = new BinaryWriter(ms);
 					// Written as modifiers then key code, two UInt32 values (8 bytes), the layout
@@ -353,7 +353,6 @@ namespace Matrox.PowerDesk.Hotkeys
 			else
 			{
 				// An empty hotkey clears the item's saved hotkey.
-				string itemSettingKey = "HotkeyItem." + plugin.GetType().Assembly.GetName().Name + "." + plugin.PluginDescriptor + "." + item.ItemDescriptor;
 				SettingsManager.GetStore().DeleteSetting(itemSettingKey);
 				hashTableItemsToHotKeys.Remove(item);
 			}

@@ -297,27 +297,27 @@ namespace Matrox.PowerDesk.AppHints
 			#region Gigacolor Description
 
 			richTextBox.SelectionFont = mDescriptionFontBold;
-			string GigacolorTitle = StaticManagers.StringManager.GetString("PanelAppHints.Summary.Gigacolor.Title");
+			string gigacolorTitle = StaticManagers.StringManager.GetString("PanelAppHints.Summary.Gigacolor.Title");
 
-			richTextBox.AppendText(GigacolorTitle);
+			richTextBox.AppendText(gigacolorTitle);
 			richTextBox.AppendText("\n");
 			
 			richTextBox.SelectionFont = mDescriptionFont;
 
-			string GigacolorText = "";
+			string gigacolorText = "";
 			// Modes without a case here, Default among them, leave the value line empty while the
 			// title still shows.
 			switch(GigacolorMode)
 			{
 				case GigacolorMode.On:
-					GigacolorText = StaticManagers.StringManager.GetString("PanelAppHints.Summary.Gigacolor.On");
+					gigacolorText = StaticManagers.StringManager.GetString("PanelAppHints.Summary.Gigacolor.On");
 					break;
 
 				case GigacolorMode.Off:
-					GigacolorText = StaticManagers.StringManager.GetString("PanelAppHints.Summary.Gigacolor.Off");
+					gigacolorText = StaticManagers.StringManager.GetString("PanelAppHints.Summary.Gigacolor.Off");
 					break;
 			}
-			richTextBox.AppendText(GigacolorText);
+			richTextBox.AppendText(gigacolorText);
 			richTextBox.AppendText("\n\n");
 
 			#endregion
@@ -326,9 +326,9 @@ namespace Matrox.PowerDesk.AppHints
 
 			richTextBox.SelectionFont = mDescriptionFontBold;
 
-			string AntialiasingTitle = StaticManagers.StringManager.GetString("PanelAppHints.Summary.Antialiasing.Title");
+			string antialiasingTitle = StaticManagers.StringManager.GetString("PanelAppHints.Summary.Antialiasing.Title");
 
-			richTextBox.AppendText(AntialiasingTitle);
+			richTextBox.AppendText(antialiasingTitle);
 			richTextBox.AppendText("\n");
 			
 			richTextBox.SelectionFont = mDescriptionFont;
@@ -367,9 +367,9 @@ namespace Matrox.PowerDesk.AppHints
 
 			richTextBox.SelectionFont = mDescriptionFontBold;
 
-			string TextureFilteringTitle = StaticManagers.StringManager.GetString("PanelAppHints.Summary.TextureFiltering.Title");
+			string textureFilteringTitle = StaticManagers.StringManager.GetString("PanelAppHints.Summary.TextureFiltering.Title");
 
-			richTextBox.AppendText(TextureFilteringTitle);
+			richTextBox.AppendText(textureFilteringTitle);
 			richTextBox.AppendText("\n");
 			
 			richTextBox.SelectionFont = mDescriptionFont;
@@ -400,29 +400,29 @@ namespace Matrox.PowerDesk.AppHints
 			#region Flip Description
 
 			richTextBox.SelectionFont = mDescriptionFontBold;
-			string FlipTitle = StaticManagers.StringManager.GetString("PanelAppHints.Summary.Flip.Title");
+			string flipTitle = StaticManagers.StringManager.GetString("PanelAppHints.Summary.Flip.Title");
 
-			richTextBox.AppendText(FlipTitle);
+			richTextBox.AppendText(flipTitle);
 			richTextBox.AppendText("\n");
 			
 			richTextBox.SelectionFont = mDescriptionFont;
 
-			string FlipText = "";
+			string flipText = "";
 			switch(FlipMode)
 			{
 				case FlipMode.AppDecide:
-					FlipText = StaticManagers.StringManager.GetString("PanelAppHints.Summary.Flip.App");
+					flipText = StaticManagers.StringManager.GetString("PanelAppHints.Summary.Flip.App");
 					break;
 
 				case FlipMode.OnVBlank:
-					FlipText = StaticManagers.StringManager.GetString("PanelAppHints.Summary.Flip.OnVBlank");
+					flipText = StaticManagers.StringManager.GetString("PanelAppHints.Summary.Flip.OnVBlank");
 					break;
 
 				case FlipMode.NoWait:
-					FlipText = StaticManagers.StringManager.GetString("PanelAppHints.Summary.Flip.Now");
+					flipText = StaticManagers.StringManager.GetString("PanelAppHints.Summary.Flip.Now");
 					break;
 			}
-			richTextBox.AppendText(FlipText);
+			richTextBox.AppendText(flipText);
 			richTextBox.AppendText("\n\n");
 
 			#endregion
@@ -430,27 +430,26 @@ namespace Matrox.PowerDesk.AppHints
 			#region HUD Description
 
 			richTextBox.SelectionFont = mDescriptionFontBold;
-			string HUDTitle = StaticManagers.StringManager.GetString("PanelAppHints.Summary.HUD.Title");
+			string hudTitle = StaticManagers.StringManager.GetString("PanelAppHints.Summary.HUD.Title");
 
-			richTextBox.AppendText(HUDTitle);
+			richTextBox.AppendText(hudTitle);
 			richTextBox.AppendText("\n");
 			
 			richTextBox.SelectionFont = mDescriptionFont;
 
-			string HUDText = "";
-			string unused = StaticManagers.StringManager.GetString("PanelAppHints.Summary.HUD.Title");
+			string hudText = "";
 			switch(HUDMode)
 			{
 				case HUDMode.Off:
-					HUDText = StaticManagers.StringManager.GetString("PanelAppHints.Summary.HUD.Off");
+					hudText = StaticManagers.StringManager.GetString("PanelAppHints.Summary.HUD.Off");
 					break;
 
 				case HUDMode.On:
-					HUDText = StaticManagers.StringManager.GetString("PanelAppHints.Summary.HUD.On");
+					hudText = StaticManagers.StringManager.GetString("PanelAppHints.Summary.HUD.On");
 					break;
 			}
 			// The last block has no trailing blank line.
-			richTextBox.AppendText(HUDText);
+			richTextBox.AppendText(hudText);
 
 			#endregion
 			string rtf = richTextBox.Rtf;

@@ -85,13 +85,13 @@ namespace Matrox.PowerDesk.UI
 			string modify = AppHints.StaticManagers.StringManager.GetString("PanelAppHints.Description.Modify");
 			string delete = AppHints.StaticManagers.StringManager.GetString("PanelAppHints.Description.Delete");
 			string cancel = AppHints.StaticManagers.StringManager.GetString("PanelAppHints.Description.Cancel");
-			string description = AppHints.StaticManagers.StringManager.GetString("PanelAppHints.Description.AppList");
-			string description2 = AppHints.StaticManagers.StringManager.GetString("PanelAppHints.Description.AppDescription");
+			string appList = AppHints.StaticManagers.StringManager.GetString("PanelAppHints.Description.AppList");
+			string appDescription = AppHints.StaticManagers.StringManager.GetString("PanelAppHints.Description.AppDescription");
 			string ok = AppHints.StaticManagers.StringManager.GetString("PanelAppHints.Description.OK");
 
 			mDescManager.AddControl(this.CheckBoxAllowAppHints, allowAppHints);
-			mDescManager.AddControl(this.PanelApplication, description);
-			mDescManager.AddControl(this.RichTextAppHintsDescription, description2);
+			mDescManager.AddControl(this.PanelApplication, appList);
+			mDescManager.AddControl(this.RichTextAppHintsDescription, appDescription);
 			mDescManager.AddControl(this.ImageLinkScan, scan);
 			mDescManager.AddControl(this.ImageLinkAdd, add);
 			mDescManager.AddControl(this.ImageLinkModify, modify);
@@ -115,10 +115,9 @@ namespace Matrox.PowerDesk.UI
 				mAdapter = PowerDeskCompatibleAdapter.All[0];
 	
 				// Get the applications from all user
-				ISettingsEditor s = UserSettings.GetSettingsEditor();
 				// The list is reloaded from user settings every time the panel is shown, so
 				// changes saved by another user appear here.
-				mDB = AppHintsDB.FromReader(s);
+				mDB = AppHintsDB.FromReader(UserSettings.GetSettingsEditor());
 				// When nothing is stored yet, a database is built holding only the default entry.
 				// That entry is named "", has an empty PathName, and starts from the driver's
 				// current global hints.
@@ -270,9 +269,9 @@ namespace Matrox.PowerDesk.UI
 			// against the last time Ok was pressed.
 			if (mInitialEnableState != CheckBoxAllowAppHints.Checked)
 			{
-				string message1 = AppHints.StaticManagers.StringManager.GetString("PanelAppHints.Reboot.Msg");
-				string caption1 = AppHints.StaticManagers.StringManager.GetString("PanelAppHints.Reboot.Caption");
-				if (MessageBox.Show(this, message1, caption1, MessageBoxButtons.OKCancel) == DialogResult.OK)
+				string message = AppHints.StaticManagers.StringManager.GetString("PanelAppHints.Reboot.Msg");
+				string caption = AppHints.StaticManagers.StringManager.GetString("PanelAppHints.Reboot.Caption");
+				if (MessageBox.Show(this, message, caption, MessageBoxButtons.OKCancel) == DialogResult.OK)
 				{
 					Matrox.PowerDesk.Win32Wrapper.Win32System.ExitWindows();
 				}
@@ -286,8 +285,6 @@ namespace Matrox.PowerDesk.UI
 
 		private void ImageLinkCancel_Click(object sender, System.EventArgs e)
 		{
-			ISettingsEditor s = UserSettings.GetSettingsEditor();
-
 			// The checkbox is not changed here. The next time the panel becomes visible, it is
 			// restored from this registry value, which drops the unsaved toggle.
 			mEnableState = IsHookRegistered(); 
@@ -434,7 +431,7 @@ namespace Matrox.PowerDesk.UI
 			// Child locations are relative to the scrolled view, so the scroll is reset first to
 			// keep row positions absolute.
 			PanelApplication.AutoScrollPosition = new Point(0, 0);
-			Point scrollme = new Point(0, 0);
+			Point scrollPosition = new Point(0, 0);
 			int j = 0;
 			foreach (Panel p in PanelApplication.Controls)
 			{
@@ -442,12 +439,12 @@ namespace Matrox.PowerDesk.UI
 				p.Location = new Point(0, j);
 				if ((string)p.Tag == mSelectedAppName)
 				{
-					scrollme = p.Location;
+					scrollPosition = p.Location;
 				}
 				j = j + mPanelHeight;
 			}
 			// Scrolls so the selected row is visible.
-			PanelApplication.AutoScrollPosition = scrollme;
+			PanelApplication.AutoScrollPosition = scrollPosition;
 		}
 
 		private void AdjustApplicationWidth()

@@ -118,7 +118,7 @@ namespace Matrox.PowerDesk.UI
 
         #region controls events handlers
 
-        private void PanelAppHints_Load(object sender, System.EventArgs e)
+        private void PanelPresets_Load(object sender, System.EventArgs e)
         {
             // Assumes the panel is hosted directly by a FormControlPanel; any other parent makes
             // this cast throw.
@@ -144,11 +144,11 @@ namespace Matrox.PowerDesk.UI
 
         private void ClosePanel()
         {
-            FormControlPanel fw = (FormControlPanel)this.Parent;
-            fw.ShowPreviousSubPanel();
+            FormControlPanel controlPanel = (FormControlPanel)this.Parent;
+            controlPanel.ShowPreviousSubPanel();
         }
 
-        private void PanelAppHints_VisibleChanged(object sender, System.EventArgs e)
+        private void PanelPresets_VisibleChanged(object sender, System.EventArgs e)
         {
             if (this.Visible)
             {

@@ -451,9 +451,9 @@ namespace Matrox.PowerDesk.UI {
                 }
 
                 // Check for a valid App Path.
-                FileInfo FI = new FileInfo(this.TextBoxAppPath.Text);
+                FileInfo fileInfo = new FileInfo(this.TextBoxAppPath.Text);
 
-                if (FI.Exists == false) {
+                if (fileInfo.Exists == false) {
                     string msg = AppHints.StaticManagers.StringManager.GetString("PanelAppHintsSettings.InvalidPath.Msg");
                     string caption = AppHints.StaticManagers.StringManager.GetString("PanelAppHintsSettings.InvalidPath.Caption");
 
@@ -479,18 +479,18 @@ namespace Matrox.PowerDesk.UI {
             FillSettingsWithUI(appSettings);
             mDB.Save(UserSettings.GetSettingsEditor());
 
-            SetAppHints SetAppHintsEscape = new SetAppHints(mAdapter.SafeDisplay.Name);
+            SetAppHints setAppHintsEscape = new SetAppHints(mAdapter.SafeDisplay.Name);
             // The driver entry is keyed by the executable path, not by the hint name shown in the
             // UI.
-            SetAppHintsEscape.AppName = appSettings.PathName;
+            setAppHintsEscape.AppName = appSettings.PathName;
 
-            SetAppHintsEscape.GigacolorMode = (int)appSettings.GigacolorMode;
-            SetAppHintsEscape.AntialiasingMode = (int)appSettings.AntialiasingMode;
-            SetAppHintsEscape.TextureFilteringMode = (int)appSettings.TextureFilteringMode;
-            SetAppHintsEscape.FlipMode = (int)appSettings.FlipMode;
-            SetAppHintsEscape.HUDMode = (int)appSettings.HUDMode;
+            setAppHintsEscape.GigacolorMode = (int)appSettings.GigacolorMode;
+            setAppHintsEscape.AntialiasingMode = (int)appSettings.AntialiasingMode;
+            setAppHintsEscape.TextureFilteringMode = (int)appSettings.TextureFilteringMode;
+            setAppHintsEscape.FlipMode = (int)appSettings.FlipMode;
+            setAppHintsEscape.HUDMode = (int)appSettings.HUDMode;
 
-            SetAppHintsEscape.Apply();
+            setAppHintsEscape.Apply();
 
             ClosePanel();
 
@@ -501,11 +501,11 @@ namespace Matrox.PowerDesk.UI {
         }
 
         private void ImageLinkBrowse_Click(object sender, System.EventArgs e) {
-            OpenFileDialog FileDlg = new OpenFileDialog();
-            FileDlg.Title = Matrox.PowerDesk.AppHints.StaticManagers.StringManager.GetString("PanelAppHintsSettings.Browse.Title");
-            FileDlg.Filter = Matrox.PowerDesk.AppHints.StaticManagers.StringManager.GetString("PanelAppHintsSettings.File.Exe");
-            if (FileDlg.ShowDialog() == DialogResult.OK) {
-                this.TextBoxAppPath.Text = FileDlg.FileName;
+            OpenFileDialog fileDlg = new OpenFileDialog();
+            fileDlg.Title = Matrox.PowerDesk.AppHints.StaticManagers.StringManager.GetString("PanelAppHintsSettings.Browse.Title");
+            fileDlg.Filter = Matrox.PowerDesk.AppHints.StaticManagers.StringManager.GetString("PanelAppHintsSettings.File.Exe");
+            if (fileDlg.ShowDialog() == DialogResult.OK) {
+                this.TextBoxAppPath.Text = fileDlg.FileName;
             }
         }
 

@@ -29,9 +29,9 @@ namespace Matrox.PowerDesk.UI
 		private const int mPresetsIndex			= 5;
 		private const int mTopSeparatorIndex	= 6;
 		private const int mPanelHeight			= 25;
-		private const int mAppNameLabel			= 150;
-		private const int mSeparatorWith		= 16;
-		private const int mCheckBoxWith			= 16;
+		private const int mAppNameLabelWidth			= 150;
+		private const int mSeparatorWidth		= 16;
+		private const int mCheckBoxWidth			= 16;
 		private const int mSeparatorLineHeight	= 2;
 		#endregion
 		
@@ -267,11 +267,11 @@ namespace Matrox.PowerDesk.UI
 		#region UpdatePath
 		private void UpdatePath(string path)
 		{
-			UpdatePathHandler handler = new UpdatePathHandler(UpdateSafe);
+			UpdatePathHandler handler = new UpdatePathHandler(UpdatePathSafe);
 			Invoke(handler,new object[]{path});
 		}
 
-		private void UpdateSafe(string path)
+		private void UpdatePathSafe(string path)
 		{
 			PathTextBoxProgress.Text = path;
 		}
@@ -570,21 +570,21 @@ namespace Matrox.PowerDesk.UI
 			panel.Tag = applicationName;
 
 			appName.Text=applicationName;
-			appName.Width = PanelApplicationScan.mAppNameLabel;
+			appName.Width = PanelApplicationScan.mAppNameLabelWidth;
 			appName.TextAlign = ContentAlignment.MiddleLeft;
 			appName.Dock = DockStyle.Left;
 
 			path.Dock = DockStyle.Fill;
 
-			separatorLeft.Width = mSeparatorWith;
+			separatorLeft.Width = mSeparatorWidth;
 			separatorLeft.Dock = DockStyle.Right;
 
 			assign.Text = "";
-			assign.Width = mCheckBoxWith;
+			assign.Width = mCheckBoxWidth;
 			assign.Dock = DockStyle.Right;
 			assign.Enabled = false;
 
-			separatorRight.Width = mSeparatorWith;
+			separatorRight.Width = mSeparatorWidth;
 			separatorRight.Dock = DockStyle.Right;
 
 			presets.Dock = DockStyle.Right;
@@ -611,15 +611,15 @@ namespace Matrox.PowerDesk.UI
 			panel.Controls.SetChildIndex(presets,mPresetsIndex);
 			panel.Controls.SetChildIndex(separatorTop,mTopSeparatorIndex);
 
-			string pathStr		= StringManager.GetString("PanelApplicationScan.Description.Application");
+			string appNameStr	= StringManager.GetString("PanelApplicationScan.Description.Application");
 			string presetStr	= StringManager.GetString("PanelApplicationScan.Description.Preset");
 			string assignStr	= StringManager.GetString("PanelApplicationScan.Description.Assign");
-			string appStr		= StringManager.GetString("PanelApplicationScan.Description.Path");
+			string pathStr		= StringManager.GetString("PanelApplicationScan.Description.Path");
 
-			mDescManager.AddControl(appName,pathStr);
+			mDescManager.AddControl(appName,appNameStr);
 			mDescManager.AddControl(presets,presetStr);
 			mDescManager.AddControl(assign,assignStr);
-			mDescManager.AddControl(path,appStr);
+			mDescManager.AddControl(path,pathStr);
 
 			return panel;
 		}

@@ -86,8 +86,8 @@ namespace Matrox.PowerDesk.UI
 			this.Controls.AddRange(new Control[] { this.GroupBoxAppType, this.PanelPreset, this.ImageLinkOK, this.ImageLinkCancel });
 			this.Name = "PanelPresets";
 			this.Size = new Size(576, 400);
-			this.Load += new System.EventHandler(this.PanelAppHints_Load);
-			this.VisibleChanged += new System.EventHandler(this.PanelAppHints_VisibleChanged);
+			this.Load += new System.EventHandler(this.PanelPresets_Load);
+			this.VisibleChanged += new System.EventHandler(this.PanelPresets_VisibleChanged);
 			this.GroupBoxAppType.ResumeLayout(false);
 			this.PanelPreset.ResumeLayout(false);
 			this.ResumeLayout(false);

@@ -38,16 +38,16 @@ internal class OutputLocator
 				// Find the single qualifying output
 				DisplayOutput found = null;
 				bool severalFound = false;
-				foreach (GraphicsAdapter foundOutput in AdapterCatalog.GetAdapters())
+				foreach (GraphicsAdapter adapter in AdapterCatalog.GetAdapters())
 				{
-					foreach (DisplayOutput foundDesk in foundOutput.AttachedOutputs)
+					foreach (DisplayOutput output in adapter.AttachedOutputs)
 					{
-						if (PixelTouchDetector.IsSupported(foundDesk))
+						if (PixelTouchDetector.IsSupported(output))
 						{
 							// The first qualifying output is kept as the candidate.
 							if (found == null)
 							{
-								found = foundDesk;
+								found = output;
 							}
 							else
 							{
@@ -57,13 +57,13 @@ internal class OutputLocator
 								severalFound = true;
 								break;
 							} // end if found
-						} // end if (PixelTouchDetector.IsSupported(foundDesk))
-					} // end foreach foundDesk
+						} // end if (PixelTouchDetector.IsSupported(output))
+					} // end foreach output
 					if (severalFound)
 					{
 						break;
 					}
-				} // end foreach foundOutput
+				} // end foreach adapter
 
 				// Found, then return desktop
 				if (found != null)

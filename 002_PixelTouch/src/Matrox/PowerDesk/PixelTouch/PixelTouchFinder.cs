@@ -49,7 +49,7 @@ namespace Matrox.PowerDesk.PixelTouch
 				{
 					// Holds the first valid output found; reset to null as soon as a second one
 					// appears.
-					IAttachedOutput validAttachedOuput = null;
+					IAttachedOutput validAttachedOutput = null;
 					bool severalValidOutputs = false;
 
 					//search all powerdesk compatible adapter...
@@ -65,15 +65,15 @@ namespace Matrox.PowerDesk.PixelTouch
 							//because we have to return null since there would be two valid IPixeltouch
 							if (Features.PixelTouch.IsOutputValid(attachedOutput))
 							{
-								if (validAttachedOuput == null)
+								if (validAttachedOutput == null)
 								{
-									validAttachedOuput = attachedOutput;
+									validAttachedOutput = attachedOutput;
 								}
 								else
 								{
 									// Two or more valid outputs make the choice ambiguous, so the
 									// result is dropped rather than picking one.
-									validAttachedOuput = null;
+									validAttachedOutput = null;
 									severalValidOutputs = true;
 									break;
 								}
@@ -90,10 +90,10 @@ namespace Matrox.PowerDesk.PixelTouch
 					//next compatibleAdapter
 
 					//search is over=> analyse results
-					if (validAttachedOuput != null)
+					if (validAttachedOutput != null)
 					{
 						//case where there is only one pixeltouch valid
-						foundPixelTouch = PixelTouchSingleton.GetInstance(validAttachedOuput);
+						foundPixelTouch = PixelTouchSingleton.GetInstance(validAttachedOutput);
 					}
 				}
 			}

@@ -30,10 +30,9 @@ namespace Matrox.PowerDesk.PixelTouch
 		// Try to start the plugin
 		bool IHotkeysPlugIn.Start(IHotkeysManager manager)
 		{
-			// Rejects a null manager: the "is" test is false for null, which is why this throws
-			// ArgumentNullException.
-			if (manager is Matrox.PowerDesk.Hotkeys.IHotkeysManager == false)
-				throw new System.ArgumentNullException("manager");
+			// Rejects a null manager.
+			if (manager == null)
+				throw new ArgumentNullException("manager");
 
 			mManager = manager;
 			return true;
@@ -81,7 +80,7 @@ namespace Matrox.PowerDesk.PixelTouch
 		#endregion
 		#region Private Members
 		// our interface manager
-		private Matrox.PowerDesk.Hotkeys.IHotkeysManager mManager = null;
+		private IHotkeysManager mManager = null;
 		// hotkeys items
 		private IHotkeysItem [] mHotkeysItems = null;
 		#endregion	

@@ -9,12 +9,12 @@ public class TrayIconHost: MarshalByRefObject, IAppLifecycle, ITrayIcon
 {
 	ContextMenu	mMenu = new ContextMenu();
 	NotifyIcon	mNotifyIcon	 = new NotifyIcon();
-	IMenuItem	mSingleItem = null;
+	IMenuItem	mDefaultItem = null;
 	IMenuGroup[] mMenuDescriptions;
 	
 	bool IAppLifecycle.Initialize()
 	{
-		EventHub.ApplicationExitExceptionOccured += new EventHandler(OnUnhandledApplicationException);
+		EventHub.DisplayChanged += new EventHandler(OnDisplayChanged);
 		return true;
 	}
 	
@@ -34,7 +34,7 @@ public class TrayIconHost: MarshalByRefObject, IAppLifecycle, ITrayIcon
 	void IAppLifecycle.Stop()
 	{
 		mNotifyIcon.Visible = false;
-		EventHub.ApplicationExitExceptionOccured -= new EventHandler(OnUnhandledApplicationException);
+		EventHub.DisplayChanged -= new EventHandler(OnDisplayChanged);
 	}
 
 	bool ITrayIcon.Visible 
@@ -56,7 +56,7 @@ public class TrayIconHost: MarshalByRefObject, IAppLifecycle, ITrayIcon
 	/// <summary>
 	/// Reapplies the saved setting, which also rechecks the device count.
 	/// </summary>
-	private void OnUnhandledApplicationException(object src, EventArgs args)
+	private void OnDisplayChanged(object src, EventArgs args)
 	{
 		// Re-establish visibility
 		ITrayIcon me = this;
@@ -69,17 +69,17 @@ public class TrayIconHost: MarshalByRefObject, IAppLifecycle, ITrayIcon
 		mMenu.Dispose();
 		mNotifyIcon.ContextMenu = mMenu = new ContextMenu();
 
-		// This build also sets the double-click target, since BuildMenuItems assigns mSingleItem
+		// This build also sets the double-click target, since BuildMenuItems assigns mDefaultItem
 		// as it goes; one from an earlier build is dropped first.
-		mSingleItem = null;
+		mDefaultItem = null;
 		mMenuDescriptions = this.CreatePopupMenu(AssemblyCatalog.FindAllInstances());
 	}
 
 	private void OnDoubleClickIcon(object src, EventArgs args)
 	{
-		if (mSingleItem != null)
+		if (mDefaultItem != null)
 		{
-			mSingleItem.Activate();
+			mDefaultItem.Activate();
 		}
 	}
 
@@ -120,42 +120,42 @@ public class TrayIconHost: MarshalByRefObject, IAppLifecycle, ITrayIcon
 
 	public MenuItem [] BuildMenuItems(IMenuItem [] definition)
 	{
-		ArrayList	shadow	= new ArrayList();
+		ArrayList	menuItems	= new ArrayList();
 		
-		foreach(IMenuItem root_item in definition)
+		foreach(IMenuItem entry in definition)
 		{
 			// Submenus are built first, with the same default-item lookup, so a default item can
 			// sit at any depth.
-			MenuItem [] subItem = BuildMenuItems(root_item.SubItems);
-			MenuItemClickHandler listener = new MenuItemClickHandler(root_item);
-			MenuItem item = new MenuItem(root_item.Name, subItem);
+			MenuItem [] subItems = BuildMenuItems(entry.SubItems);
+			MenuItemClickHandler listener = new MenuItemClickHandler(entry);
+			MenuItem item = new MenuItem(entry.Name, subItems);
 
-			Attribute[] attributes = Attribute.GetCustomAttributes(root_item.GetType());
+			Attribute[] attributes = Attribute.GetCustomAttributes(entry.GetType());
 
 			// lookup Default attribute
 			foreach (Attribute attribute in attributes)
 			{
-				DefaultItemAttribute singleItem = attribute as DefaultItemAttribute;
+				DefaultItemAttribute defaultItem = attribute as DefaultItemAttribute;
 
-				if (singleItem != null)
+				if (defaultItem != null)
 				{
 					// If several items are marked, the last one built wins. The break only leaves
 					// the attribute loop.
-					if	(singleItem.IsDefault())
+					if	(defaultItem.IsDefault())
 					{
-						mSingleItem = root_item;
+						mDefaultItem = entry;
 						break;
 					}
 				}
 			}
 			
 			item.Click += new EventHandler(listener.OnClick);
-			item.Checked = root_item.Checked;
-			item.Enabled = root_item.Enabled;
-			shadow.Add(item);
+			item.Checked = entry.Checked;
+			item.Enabled = entry.Enabled;
+			menuItems.Add(item);
 		}
 
-		return (MenuItem []) shadow.ToArray(typeof(MenuItem));
+		return (MenuItem []) menuItems.ToArray(typeof(MenuItem));
 	}
 	
 	/// <summary>
@@ -181,9 +181,9 @@ public class TrayIconHost: MarshalByRefObject, IAppLifecycle, ITrayIcon
 			}
 
 			// find where to insert based on order attribute
-			foreach (object	item2 in ordered)
+			foreach (object	sortedItem in ordered)
 			{
-				Attribute[] subAttributes = Attribute.GetCustomAttributes(item2.GetType());
+				Attribute[] subAttributes = Attribute.GetCustomAttributes(sortedItem.GetType());
 				existingOrder = 0.0f;
 
 				foreach (Attribute subAttribute in subAttributes)
@@ -232,16 +232,16 @@ public class TrayIconHost: MarshalByRefObject, IAppLifecycle, ITrayIcon
 
 internal class MenuItemClickHandler
 {
-	IMenuItem mCb;
+	IMenuItem mItem;
 
-	public MenuItemClickHandler(IMenuItem cb)
+	public MenuItemClickHandler(IMenuItem item)
 	{
-		mCb = cb;
+		mItem = item;
 	}
 
 	public void OnClick(Object target, EventArgs args)
 	{
-		mCb.Activate();
+		mItem.Activate();
 	}
 }
 

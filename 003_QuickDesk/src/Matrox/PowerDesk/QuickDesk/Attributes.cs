@@ -11,7 +11,7 @@ namespace Matrox.PowerDesk.QuickDesk
         private bool defaultItem;
 
         /// <summary>
-        /// Contructor
+        /// Constructor
         /// </summary>
         /// <param name="isDefault">True if this is the default plugin</param>
         public DefaultItem(bool isDefault)
@@ -38,7 +38,7 @@ namespace Matrox.PowerDesk.QuickDesk
         private float order;
 
         /// <summary>
-        /// Contructor 
+        /// Constructor 
         /// </summary>
         /// <param name="order">Plugin order value</param>
         public Order(float order)
@@ -65,7 +65,7 @@ namespace Matrox.PowerDesk.QuickDesk
         private string family;
 
         /// <summary>
-        /// Contructor
+        /// Constructor
         /// </summary>
         /// <param name="family">Family name</param>
         public Family(string family)

@@ -55,12 +55,12 @@ namespace Matrox.PowerDesk.QuickDesk
             // Set text and tool tip
             mIcon.Text = StaticManagers.StringManager.GetString("QuickDesk.Icon.Caption");
 
-            // Add the contect menu
+            // Add the context menu
             mIcon.ContextMenu = mContextMenu;
 
             // Display the icon
             SettingsCollectionInfo editor = UserSettings.GetSettingsEditor();
-            ((IQuickDeskIcon)this).Visible = (bool)((ISettingsReader)editor).GetSetting("QuickDesk.ShowIcon", true);
+            ((IQuickDeskIcon)this).Visible = (bool)editor.GetSetting("QuickDesk.ShowIcon", true);
 
             // Add mouse down callback
             mIcon.MouseDown += new MouseEventHandler(MouseDownHandler);
@@ -112,7 +112,7 @@ namespace Matrox.PowerDesk.QuickDesk
         {
             // Display the icon
             SettingsCollectionInfo editor = UserSettings.GetSettingsEditor();
-            ((IQuickDeskIcon)this).Visible = (bool)((ISettingsReader)editor).GetSetting("QuickDesk.ShowIcon", true);
+            ((IQuickDeskIcon)this).Visible = (bool)editor.GetSetting("QuickDesk.ShowIcon", true);
         }
         #endregion
 

@@ -39,8 +39,8 @@ namespace Matrox.PowerDesk.Hotkeys {
         /// </summary>
         /// <returns>Whether the module was successfully initialized.</returns>
         public bool Initialize() {
-            mTransparentDlg.Manager = this;
-            mTransparentDlg.Show();
+            mDispatchForm.Manager = this;
+            mDispatchForm.Show();
             return true;
         }
 
@@ -73,7 +73,7 @@ namespace Matrox.PowerDesk.Hotkeys {
                             // be used to unregister and to match WM_HOTKEY in ProcessHotkey. A
                             // hotkey that fails to register is left out of mItemHotkeys but its
                             // setting is kept.
-                            if (mTransparentDlg.RegisterHotKey(item.GetHashCode(), hotkey.modifiers, hotkey.virtualKey)) {
+                            if (mDispatchForm.RegisterHotKey(item.GetHashCode(), hotkey.modifiers, hotkey.virtualKey)) {
                                 mItemHotkeys[item] = hotkey;
                             }
                         }
@@ -97,7 +97,7 @@ namespace Matrox.PowerDesk.Hotkeys {
             mItemHotkeys.Clear();
 
             // Closing the form destroys its handle, so it must come after unregistering.
-            mTransparentDlg.Close();
+            mDispatchForm.Close();
         }
         
         #endregion
@@ -124,7 +124,7 @@ namespace Matrox.PowerDesk.Hotkeys {
                 throw new ArgumentException("specified item has not been previously registered.", "item");
 
             // unregister the hotkey
-            if (mTransparentDlg.UnregisterHotKey(item.GetHashCode())) {
+            if (mDispatchForm.UnregisterHotKey(item.GetHashCode())) {
                 // remove the setting
                 IHotkeysPlugIn plugin = GetPlugin(item);
                 // Reached only for items not listed by a started plug-in, since mItemPlugin is
@@ -151,11 +151,11 @@ namespace Matrox.PowerDesk.Hotkeys {
 
         public void ProcessHotkey(int id) {
             bool processed = false;
-            IDictionaryEnumerator et = mItemHotkeys.GetEnumerator();
+            IDictionaryEnumerator enumerator = mItemHotkeys.GetEnumerator();
             // Stops at the first item whose hash matches; items sharing a hash code would share
             // one id.
-            while (et.MoveNext() && !processed) {
-                IHotkeysItem item = (IHotkeysItem)et.Key;
+            while (enumerator.MoveNext() && !processed) {
+                IHotkeysItem item = (IHotkeysItem)enumerator.Key;
                 if (item.GetHashCode() == id) {
                     try {
                         item.Activate();
@@ -217,7 +217,7 @@ namespace Matrox.PowerDesk.Hotkeys {
             }
 
             // unregister & remove old
-            mTransparentDlg.UnregisterHotKey(item.GetHashCode());
+            mDispatchForm.UnregisterHotKey(item.GetHashCode());
             string key = "HotkeyItem." + plugin.GetType().Assembly.GetName().Name + "." +
                 plugin.PluginDescriptor + "." + item.ItemDescriptor;
 
@@ -225,7 +225,7 @@ namespace Matrox.PowerDesk.Hotkeys {
             // saved setting and table entry are removed.
             if (hotkey.modifiers != 0 || hotkey.virtualKey != 0) {
                 // register the new
-                if (mTransparentDlg.RegisterHotKey(item.GetHashCode(), hotkey.modifiers, hotkey.virtualKey)) {
+                if (mDispatchForm.RegisterHotKey(item.GetHashCode(), hotkey.modifiers, hotkey.virtualKey)) {
                     //save it
                     BinaryFormatter formatter = new BinaryFormatter();
                     MemoryStream stream = new MemoryStream();
@@ -254,8 +254,8 @@ namespace Matrox.PowerDesk.Hotkeys {
             if (plugins.Length > 0) {
                 Type[] hotkeysPlugins = PluginFinder.GetTypesByInterface(plugins, typeof(IHotkeysPlugIn));
                 if (hotkeysPlugins.Length > 0) {
-                    object[] choosen = PluginInstances.GetPlugins(hotkeysPlugins);
-                    foreach (IHotkeysPlugIn hotkeysPlugin in choosen) {
+                    object[] instances = PluginInstances.GetPlugins(hotkeysPlugins);
+                    foreach (IHotkeysPlugIn hotkeysPlugin in instances) {
                         found.Add(hotkeysPlugin);
                     }
                 }
@@ -265,23 +265,23 @@ namespace Matrox.PowerDesk.Hotkeys {
 
         private bool UnregisterAllHotkeys() {
             bool result = true;
-            IDictionaryEnumerator et = mItemHotkeys.GetEnumerator();
-            while (et.MoveNext()) {
-                IHotkeysItem item = (IHotkeysItem)et.Key;
+            IDictionaryEnumerator enumerator = mItemHotkeys.GetEnumerator();
+            while (enumerator.MoveNext()) {
+                IHotkeysItem item = (IHotkeysItem)enumerator.Key;
                 // Every hotkey is unregistered even after one call fails.
-                result = mTransparentDlg.UnregisterHotKey(item.GetHashCode()) && result;
+                result = mDispatchForm.UnregisterHotKey(item.GetHashCode()) && result;
             }
             return result;
         }
 
         private bool RegisterAllHotkeys() {
             bool result = true;
-            IDictionaryEnumerator et = mItemHotkeys.GetEnumerator();
-            while (et.MoveNext()) {
-                IHotkeysItem item = (IHotkeysItem)et.Key;
-                HotkeyInfo hotkey = (HotkeyInfo)et.Value;
+            IDictionaryEnumerator enumerator = mItemHotkeys.GetEnumerator();
+            while (enumerator.MoveNext()) {
+                IHotkeysItem item = (IHotkeysItem)enumerator.Key;
+                HotkeyInfo hotkey = (HotkeyInfo)enumerator.Value;
                 // As in UnregisterAllHotkeys, a failure does not skip the remaining registrations.
-                result = mTransparentDlg.RegisterHotKey(item.GetHashCode(), hotkey.modifiers, hotkey.virtualKey) && result;
+                result = mDispatchForm.RegisterHotKey(item.GetHashCode(), hotkey.modifiers, hotkey.virtualKey) && result;
             }
             return result;
         }
@@ -311,7 +311,7 @@ namespace Matrox.PowerDesk.Hotkeys {
         private Hashtable mItemHotkeys = new Hashtable();
         private Hashtable mItemPlugin = new Hashtable();
         private Hashtable mPluginItems = new Hashtable();
-        private HotkeysDispatchForm mTransparentDlg = new HotkeysDispatchForm();
+        private HotkeysDispatchForm mDispatchForm = new HotkeysDispatchForm();
         #endregion
     }
 }

@@ -45,7 +45,7 @@ namespace Matrox.PowerDesk.Hotkeys {
             switch (msg.Msg) {
                 case WM_HOTKEY:
                     // WParam holds the id passed to RegisterHotKey, which is the item's hash code.
-                    mManager.ProcessHotkey(((IntPtr)msg.WParam).ToInt32());
+                    mManager.ProcessHotkey(msg.WParam.ToInt32());
                     break;
             }
         }

@@ -219,18 +219,18 @@ namespace Matrox.PowerDesk {
 
     //************************************************************************
     private static IStartable[] StartExtensions(IStartable[] extensions) {
-      ArrayList readers = new ArrayList();
+      ArrayList startedExtensions = new ArrayList();
       foreach(IStartable extension in extensions) {
         try {
           if(extension.Start()) {
-            readers.Add(extension);
+            startedExtensions.Add(extension);
           }
         }
         catch(Exception e) {
           Log.WriteException(e);
         }
       }
-      return (IStartable[])readers.ToArray(typeof(IStartable));
+      return (IStartable[])startedExtensions.ToArray(typeof(IStartable));
     }
 
     //************************************************************************
@@ -249,10 +249,10 @@ namespace Matrox.PowerDesk {
     private static void CheckForOverrideLanguage() {
       RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\Matrox\\PowerDesk\\Version8\\CurrentSettings");
       if(key != null) {
-        string sCultureOverwrite = (string)key.GetValue("OverrideLanguage");
+        string sCultureOverride = (string)key.GetValue("OverrideLanguage");
 
-        if (sCultureOverwrite!=null) {
-          CultureInfo culture = new CultureInfo(sCultureOverwrite);
+        if (sCultureOverride!=null) {
+          CultureInfo culture = new CultureInfo(sCultureOverride);
           Thread.CurrentThread.CurrentUICulture = culture;
         }
 

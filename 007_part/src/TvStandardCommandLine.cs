@@ -13,17 +13,17 @@ public class TvStandardCommandLine : MarshalByRefObject, ICommandLineHandler
     private void ApplyTVStandards(TVStandard standard)
     {
         ArrayList outputs = new ArrayList();
-        foreach (IPowerDeskCompatibleAdapter desktop in PowerDeskCompatibleAdapter.All)
+        foreach (IPowerDeskCompatibleAdapter adapter in PowerDeskCompatibleAdapter.All)
         {
-            foreach (IAttachedOutput output in desktop.AttachedOutputs)
+            foreach (IAttachedOutput output in adapter.AttachedOutputs)
             {
-                OutputSettings xOutput = OutputSettingsFactory.Create(output);
-                if (output.PowerDeskCompatibleMonitor.Type == MonitorType.TV && xOutput.IsAdjustable(OutputSettingsId.TvStandard))
+                OutputSettings outputSettings = OutputSettingsFactory.Create(output);
+                if (output.PowerDeskCompatibleMonitor.Type == MonitorType.TV && outputSettings.IsAdjustable(OutputSettingsId.TvStandard))
                 {
-                    if (Array.IndexOf(xOutput.SupportedTVStandards, standard) != -1)
+                    if (Array.IndexOf(outputSettings.SupportedTVStandards, standard) != -1)
                     {
-                        xOutput.TVStandard = standard;
-                        outputs.Add(xOutput);
+                        outputSettings.TVStandard = standard;
+                        outputs.Add(outputSettings);
                     }
                 }
             }

@@ -14,24 +14,23 @@ public class ScreenCapture
 		// An empty rectangle returns null, so every caller must handle a null image.
 		if (rctArea.IsEmpty == false) //check whether area rectangle is empty or not
 		{
-			Graphics gr = Graphics.FromHwnd(DesktopWindow.a()); //get screen graphics
+			Graphics gr = Graphics.FromHwnd(DesktopWindow.GetHandle()); //get screen graphics
 			// Building the bitmap from the screen Graphics gives it the screen's resolution. Its
 			// pixel size is exactly the region's Width by Height.
 			imgScreenArea = new Bitmap(rctArea.Width, rctArea.Height, gr);
-			Graphics grpSource = Graphics.FromImage(imgScreenArea);
-			IntPtr ptrDest = gr.GetHdc();
-			IntPtr ptrSrc = grpSource.GetHdc();
-			// The bitmap's DC is the BitBlt target and the screen DC is the source, whatever the
-			// variable names say. SRCCOPY copies the pixels unchanged, so the region at (X, Y)
-			// lands at (0, 0) in the bitmap.
-			NativeGdi.BitBlt(ptrSrc, 0, 0, rctArea.Width, rctArea.Height, ptrDest,
+			Graphics grpTarget = Graphics.FromImage(imgScreenArea);
+			IntPtr ptrSrc = gr.GetHdc();
+			IntPtr ptrDest = grpTarget.GetHdc();
+			// The bitmap's DC is the BitBlt target and the screen DC is the source. SRCCOPY copies
+			// the pixels unchanged, so the region at (X, Y) lands at (0, 0) in the bitmap.
+			NativeGdi.BitBlt(ptrDest, 0, 0, rctArea.Width, rctArea.Height, ptrSrc,
 							rctArea.X, rctArea.Y, 0x00CC0020 /* SRCCOPY */);
 			// Both DCs must be released before either Graphics object or the bitmap is used again.
 			// GDI+ calls on a Graphics fail while its HDC is held.
-			gr.ReleaseHdc(ptrDest);
-			grpSource.ReleaseHdc(ptrSrc);
+			gr.ReleaseHdc(ptrSrc);
+			grpTarget.ReleaseHdc(ptrDest);
 			gr.Dispose();
-			grpSource.Dispose();
+			grpTarget.Dispose();
 		}
 
 		return imgScreenArea;
@@ -52,13 +51,13 @@ public class ScreenCapture
 	//save current image to the file choose by user
 	public static void SaveScreenshotAs()
 	{
-        ISettingsStore iniFile = SettingsManager.a(); //access ini file
+        ISettingsStore iniFile = SettingsManager.GetSettings(); //access ini file
 
 		//select screen area to capture
-		CapturePreviewForm screenRegion = new CapturePreviewForm(CaptureSource.a(), 1.0f, true);
+		CapturePreviewForm screenRegion = new CapturePreviewForm(CaptureSource.GetArea(), 1.0f, true);
 		screenRegion.ShowDialog();
 		// The result is null when no region was picked, and nothing is saved then.
-		Image imgScreenArea = screenRegion.d();
+		Image imgScreenArea = screenRegion.GetSelectedImage();
 		screenRegion.Dispose();
 
 		//save captured image
@@ -132,16 +131,16 @@ public class ScreenCapture
 	static public void CopyToClipboard(Image image)
 	{
 		System.Threading.ThreadStart thdStarter = new System.Threading.ThreadStart(new ClipboardImageCopier(image).Copy);
-		ThreadHelper.a(thdStarter);
+		ThreadHelper.RunInSta(thdStarter);
 	}
 
 
 	//save current image to the clipboard
 	public static void CaptureToClipboard()
 	{
-		CapturePreviewForm screenRegion = new CapturePreviewForm(CaptureSource.a(), 1.0f, true);
+		CapturePreviewForm screenRegion = new CapturePreviewForm(CaptureSource.GetArea(), 1.0f, true);
 		screenRegion.ShowDialog();
-		Image imgScreenArea = screenRegion.d();
+		Image imgScreenArea = screenRegion.GetSelectedImage();
 		screenRegion.Dispose();
 
 		//inform other thread to save clipboard data

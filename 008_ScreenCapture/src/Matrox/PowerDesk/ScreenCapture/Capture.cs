@@ -21,15 +21,15 @@ namespace Matrox.PowerDesk.ScreenCapture
 			// check for null.
 			if(!rect.IsEmpty)
 			{
-				Graphics  dcIe=Graphics.FromHwnd(Win32Windows.GetDesktopWindow());
+				Graphics  desktopGraphics=Graphics.FromHwnd(Win32Windows.GetDesktopWindow());
 				
 				// Creating the bitmap from the desktop Graphics gives it the screen's resolution;
 				// rect.X and rect.Y are the source position in desktop coordinates.
-				image=new Bitmap(rect.Width,rect.Height,dcIe);
-				Graphics  imageDrawG=Graphics.FromImage(image);
-				IntPtr  imageHdc=imageDrawG.GetHdc();
+				image=new Bitmap(rect.Width,rect.Height,desktopGraphics);
+				Graphics  imageGraphics=Graphics.FromImage(image);
+				IntPtr  imageHdc=imageGraphics.GetHdc();
 				
-				IntPtr  hdc=dcIe.GetHdc();
+				IntPtr  hdc=desktopGraphics.GetHdc();
 				
 				// Copy from the desktop to the image.
 				Win32Gdi.BitBlt(imageHdc,0,0,
@@ -40,10 +40,10 @@ namespace Matrox.PowerDesk.ScreenCapture
 				
                 // Both device contexts must be released before the image is used elsewhere,
                 // because GDI+ cannot draw on a Graphics while its HDC is held.
-                dcIe.ReleaseHdc(hdc);
-				imageDrawG.ReleaseHdc(imageHdc);
-				dcIe.Dispose();
-				imageDrawG.Dispose();
+                desktopGraphics.ReleaseHdc(hdc);
+				imageGraphics.ReleaseHdc(imageHdc);
+				desktopGraphics.Dispose();
+				imageGraphics.Dispose();
 			}
 			return image;
 		}
@@ -64,7 +64,7 @@ namespace Matrox.PowerDesk.ScreenCapture
 		/// <summary>Save the desktop or a portion of it to a file on disk</summary>
 		public static void  SaveToFile()
 		{
-			ISettingsEditor se=((UserSettings.GetSettingsEditor()));
+			ISettingsEditor settings=UserSettings.GetSettingsEditor();
 
 			// Select the area to delimit the capture
 			FormDesktopAreaSelection  formScreenCaptureSelect=new FormDesktopAreaSelection(
@@ -87,14 +87,14 @@ namespace Matrox.PowerDesk.ScreenCapture
 				sfd.Filter="Windows Bitmap (*.bmp)|*.bmp|JPEG (*.jpg)|*.jpg|Gif (*.gif)|*.gif|Tiff (*.tiff)|*.tiff|PNG (*.png)|*.png";
 
 				object  o;
-				o=se.GetSetting("ScreenCapture.SaveDialog.FilterIndex");
+				o=settings.GetSetting("ScreenCapture.SaveDialog.FilterIndex");
 
 				// Saved settings are applied only when present, so the first run keeps the dialog
 				// defaults.
 				if(o!=null)
 					sfd.FilterIndex=((int)o);
 
-				o=se.GetSetting("ScreenCapture.InitialDirectory");
+				o=settings.GetSetting("ScreenCapture.InitialDirectory");
 
 				if(o!=null)
 					sfd.InitialDirectory=(string) o;
@@ -104,8 +104,8 @@ namespace Matrox.PowerDesk.ScreenCapture
 				{
 					// The index and folder are stored only after OK, so a cancelled save keeps the
 					// previous choices.
-					se.SetSetting("ScreenCapture.SaveDialog.FilterIndex",sfd.FilterIndex);
-					se.SetSetting("ScreenCapture.InitialDirectory",System.IO.Path.GetDirectoryName(sfd.FileName));
+					settings.SetSetting("ScreenCapture.SaveDialog.FilterIndex",sfd.FilterIndex);
+					settings.SetSetting("ScreenCapture.InitialDirectory",System.IO.Path.GetDirectoryName(sfd.FileName));
 
 					ImageFormat  format=ImageFormat.Bmp;
 

@@ -39,7 +39,7 @@ namespace Matrox.PowerDesk.ScreenCapture
 
 		#region Public Method
 
-		bool  IHotkeysPlugIn.Start(Matrox.PowerDesk.Hotkeys.IHotkeysManager manager)
+		bool  IHotkeysPlugIn.Start(IHotkeysManager manager)
 		{
 			// Nothing needs setting up or tearing down, so Start and Stop always report success.
 			return true;

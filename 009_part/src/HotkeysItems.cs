@@ -122,8 +122,8 @@
                 // Active value is already flipped.
                 dvdMaxState.Active = !dvdMaxState.Active;
                 Applier.PromptAndApply(dvdMaxState);
-            } catch (ToggleFailedException plugInException) {
-                Log.WriteException(plugInException);
+            } catch (ToggleFailedException toggleException) {
+                Log.WriteException(toggleException);
                 return;  
             } catch (Exception e) {
                 Log.WriteException(e);
@@ -262,8 +262,8 @@
                     
                     m_showingErrorMessage = false;
                 }
-            } catch (ToggleFailedException plugInException) {
-                Log.WriteException(plugInException);
+            } catch (ToggleFailedException toggleException) {
+                Log.WriteException(toggleException);
                 return;        
             } catch (Exception e) {
                 Log.WriteException(e);

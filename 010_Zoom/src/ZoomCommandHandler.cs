@@ -36,34 +36,34 @@ public class ZoomCommandHandler : MarshalByRefObject, ICommandLineHandler
     {
         try
         {
-            const System.Text.RegularExpressions.RegexOptions regexOptions = (RegexOptions.IgnoreCase | RegexOptions.Compiled);
+            const RegexOptions regexOptions = RegexOptions.IgnoreCase | RegexOptions.Compiled;
             // The \d* groups allow empty values, as in "/EnableZoom(,,,)". Int32.TryParse fails on
             // "" and on values too large for an int, and that argument is then skipped.
-            System.Text.RegularExpressions.Regex reEnableZoomcommandLine = new System.Text.RegularExpressions.Regex(
+            Regex reEnableZoomCommandLine = new Regex(
 				"/EnableZoom[(](?<x>\\d*),(?<y>\\d*),(?<cx>\\d*),(?<cy>\\d*)[)]", regexOptions);
             // Both parentheses are optional, so "/DisableZoom" and "/DisableZoom()" both match.
             // The pattern is not anchored, so any argument that contains this text matches too.
-            System.Text.RegularExpressions.Regex reDisableZoomCommandLine = new System.Text.RegularExpressions.Regex(
+            Regex reDisableZoomCommandLine = new Regex(
 				"/DisableZoom[(]?[)]?", regexOptions);
-            System.Text.RegularExpressions.Regex reZoomFilteringCommandLine = new System.Text.RegularExpressions.Regex(
+            Regex reZoomFilteringCommandLine = new Regex(
 				"/ZoomFiltering[(](?<FilteringStyle>\\w*)[)]", regexOptions);
-            System.Text.RegularExpressions.Regex reZoomPanningStyleCommandLine = new System.Text.RegularExpressions.Regex(
+            Regex reZoomPanningStyleCommandLine = new Regex(
 				"/ZoomPanningStyle[(](?<PanningStyle>\\w*)[)]", regexOptions);
 
 
             // Loop through each command line parameter looking for the zoom command line
             foreach (string arg in args)
             {
-                if (reEnableZoomcommandLine.IsMatch(arg))
+                if (reEnableZoomCommandLine.IsMatch(arg))
                 {
                     // Each Result call runs the match again on the same argument, but all four
                     // calls return groups from one identical match. For example,
                     // "/EnableZoom(10,20,640,480)" gives x=10, y=20, cx=640, cy=480.
                     int x, y, cx, cy;
-                    if (Int32.TryParse(reEnableZoomcommandLine.Match(arg).Result("${x}"), out x) &&
-                        Int32.TryParse(reEnableZoomcommandLine.Match(arg).Result("${y}"), out y) &&
-                        Int32.TryParse(reEnableZoomcommandLine.Match(arg).Result("${cx}"), out cx) &&
-                        Int32.TryParse(reEnableZoomcommandLine.Match(arg).Result("${cy}"), out cy))
+                    if (Int32.TryParse(reEnableZoomCommandLine.Match(arg).Result("${x}"), out x) &&
+                        Int32.TryParse(reEnableZoomCommandLine.Match(arg).Result("${y}"), out y) &&
+                        Int32.TryParse(reEnableZoomCommandLine.Match(arg).Result("${cx}"), out cx) &&
+                        Int32.TryParse(reEnableZoomCommandLine.Match(arg).Result("${cy}"), out cy))
                         EnableZoom(x, y, cx, cy);
                 }
                 else if (reDisableZoomCommandLine.IsMatch(arg))
@@ -76,9 +76,9 @@ public class ZoomCommandHandler : MarshalByRefObject, ICommandLineHandler
                     // The regex ignores case, and so does this comparison with the enum member
                     // names, for example "AnyBilinearHalt"; any other value does nothing.
                     if (String.Compare(filteringStyle, ZoomFilteringType.AnyBilinearHalt.ToString(), true) == 0)
-                        ZoomFiltering(ZoomFilteringType.AnyBilinearHalt);
+                        SetZoomFiltering(ZoomFilteringType.AnyBilinearHalt);
                     else if (String.Compare(filteringStyle, ZoomFilteringType.ExactBilinearHalt.ToString(), true) == 0)
-                        ZoomFiltering(ZoomFilteringType.ExactBilinearHalt);
+                        SetZoomFiltering(ZoomFilteringType.ExactBilinearHalt);
                 }
                 else if (reZoomPanningStyleCommandLine.IsMatch(arg))
                 {
@@ -134,7 +134,7 @@ public class ZoomCommandHandler : MarshalByRefObject, ICommandLineHandler
             if (!zoomer.SourceAttributes.IsAdjustable(ZoomSourceAttribute.Rectangle))
                 return false;
 
-            System.Drawing.Rectangle rc = new System.Drawing.Rectangle(x, y, cx, cy);
+            Rectangle rc = new Rectangle(x, y, cx, cy);
             // A zero width or height, as in "/EnableZoom(0,0,0,0)" or "/EnableZoom(10,10,0,480)",
             // does nothing.
             if (rc.Width > 0 && rc.Height > 0)
@@ -200,7 +200,7 @@ public class ZoomCommandHandler : MarshalByRefObject, ICommandLineHandler
     /// Changes only the first participating adapter whose filtering type can be adjusted, then
     /// stops.
     /// </summary>
-    private bool ZoomFiltering(ZoomFilteringType type)
+    private bool SetZoomFiltering(ZoomFilteringType type)
     {
         try
         {

@@ -126,10 +126,10 @@ namespace SolleNix
 			this.BackColor = System.Drawing.Color.White;
 			this.ReadOnly = true;
 			this.Size = new System.Drawing.Size(48, 20);
-			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.HotkeyEdit_KeyDown);
+			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.HotKeyControl_KeyDown);
 			this.KeyPress += new KeyPressEventHandler( HotKeyControl_KeyPress );
 			this.Leave+=new EventHandler( HotKeyControl_Leave );
-			this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.HotkeyEdit_KeyUp);
+			this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.HotKeyControl_KeyUp);
 
 		}
 		#region properties
@@ -434,10 +434,9 @@ namespace SolleNix
 		} // IsModKey
 		public bool IsSystemKey( KeyEventArgs e )
 		{
-			const bool sysKey = true;
 			// Looked up by the full KeyData, so only the bare key counts. Shift+Delete is not a
 			// system key even though Delete is.
-			return mSystemKeys.Contains( e.KeyData ) && (bool)mSystemKeys[e.KeyData] == sysKey;
+			return mSystemKeys.Contains( e.KeyData ) && (bool)mSystemKeys[e.KeyData];
 		} // IsSystemKey
 		private string GetModifierString( KeyEventArgs e )
 		{
@@ -468,7 +467,7 @@ namespace SolleNix
 		} // GetModifierString
 		#endregion public methods
 		#region Event handlers
-		private void HotkeyEdit_KeyDown( object sender, KeyEventArgs e )
+		private void HotKeyControl_KeyDown( object sender, KeyEventArgs e )
 		{
 			// Every key press marks the entry invalid until KeyUp validates the finished
 			// combination.
@@ -483,7 +482,7 @@ namespace SolleNix
 			}
 			e.Handled = true;
 		} // KeyDown event handler
-		private void HotkeyEdit_KeyUp( object sender, KeyEventArgs e )
+		private void HotKeyControl_KeyUp( object sender, KeyEventArgs e )
 		{
 			UpdateTextBoxString( e );
 			if (IsSystemKey( e ))

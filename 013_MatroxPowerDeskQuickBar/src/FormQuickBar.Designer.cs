@@ -38,7 +38,7 @@ namespace Matrox.PowerDesk.QuickBar
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 			this.TopMost = true;
-			this.Load += new System.EventHandler(this.QuickBarForm_Load);
+			this.Load += new System.EventHandler(this.FormQuickBar_Load);
 			this.ResumeLayout(false);
 		}
 		#endregion

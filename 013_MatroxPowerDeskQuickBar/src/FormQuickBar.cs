@@ -79,7 +79,7 @@ namespace Matrox.PowerDesk.QuickBar
 			return mDisplay.GetHashCode();
 		}
 
-		private void QuickBarForm_Load(object sender, System.EventArgs e)
+		private void FormQuickBar_Load(object sender, System.EventArgs e)
 		{
 			UpdatePosition();
 		}
@@ -131,7 +131,7 @@ namespace Matrox.PowerDesk.QuickBar
 				}
 			}
 
-			// of none were found, then try to find a nearby desktop on a different display
+			// if none were found, then try to find a nearby desktop on a different display
 			if (candidate == null)
 			{
 				// Only displays on this display's adapter are searched, including this display

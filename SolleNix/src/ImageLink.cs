@@ -132,7 +132,7 @@ namespace SolleNix
 			this.LinkLabelInternal.Cursor = System.Windows.Forms.Cursors.Hand;
 			this.LinkLabelInternal.LinkBehavior = System.Windows.Forms.LinkBehavior.NeverUnderline;
 			this.LinkLabelInternal.LinkColor = System.Drawing.SystemColors.ControlText;
-			this.LinkLabelInternal.Location = new System.Drawing.Point(mPictureBoxWidthDefault + 2, 0);
+			this.LinkLabelInternal.Location = new System.Drawing.Point(mPictureBoxWidthDefault + mMarginDefault, 0);
 			this.LinkLabelInternal.Name = "LinkLabelInternal";
 			this.LinkLabelInternal.Size = new System.Drawing.Size(282, mPictureBoxWidthDefault);
 			this.LinkLabelInternal.TabIndex = 1;
